@@ -1,0 +1,13 @@
+using MFilesAPI;
+
+namespace MFilesApi.Models
+{
+    public class VaultContext
+    {
+
+        /// <summary>
+        /// Holds the connected Vault; it is null until a caller assigns it.
+        /// </summary>
+        public Vault Vault { get; set; }
+    }
+}

@@ -1,0 +1,79 @@
+using MFilesApi.Factories;
+using MFilesApi.Models;
+using MFilesAPI;
+using System;
+using System.IO;
+
+namespace MFilesApi.Services;
+
+public class ExportService : IFileDownloadService
+{
+    private readonly IFileNameFactory _pathFactory;
+
+    public ExportService(IFileNameFactory c)
+    {
+        _pathFactory = c;
+    }
+
+    /// <summary>
+    /// This returns the full target path but only ensures the parent folder exists, wrapping any
+    /// creation failure with the folder name.
+    /// </summary>
+    private string FindDestination(IObjectVersionInfo c, ObjectFileVersion e, string f, IDownloadContext g)
+    {
+        string text = _pathFactory.ToFileSystemSafeName(c, e, g);
+        string text2 = Path.Combine(f, text);
+        // The check runs after the name is built, so a failure in the name factory leaves no
+        // folder behind.
+        if (!Directory.Exists(f))
+        {
+            try
+            {
+                Directory.CreateDirectory(f);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("There was a problem creating the destination:" + f, ex);
+            }
+        }
+        return text2;
+    }
+
+    public string DownloadObjectFile(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, DownloadType g, string i, IDownloadContext l)
+    {
+        string text = FindDestination(e, f, i, l);
+        string result;
+        // Alternative reads the file into memory and writes the bytes; any other type lets the
+        // vault write the file directly.
+        if (g == DownloadType.Alternative)
+        {
+            result = WriteAllBytesToDisk(c, e, f, i, text);
+        }
+        else
+        {
+            result = DownloadToFile(c, e, f, i, text);
+        }
+        return result;
+    }
+
+    private string DownloadToFile(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, string g, string i)
+    {
+        c.Vault.ObjectFileOperations.DownloadFile(f.Id, f.Version, i);
+        return i;
+    }
+
+    private byte[] DownloadToMemory(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f)
+    {
+        FileDownloadSession fileDownloadSession = c.Vault.ObjectFileOperations.DownloadFileInBlocks_Begin(f.Id, f.Version);
+        // Only a single block is read, starting at offset 0, with the object type passed as the
+        // block size.
+        return c.Vault.ObjectFileOperations.DownloadFileInBlocks_ReadBlock(fileDownloadSession.DownloadID, (int)f.ObjectType, 0L);
+    }
+
+    private string WriteAllBytesToDisk(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, string g, string i)
+    {
+        byte[] bytes = DownloadToMemory(c, e, f);
+        System.IO.File.WriteAllBytes(i, bytes);
+        return i;
+    }
+}

@@ -1,0 +1,12 @@
+using MFilesApi.Models;
+
+namespace MFilesApi.Services
+{
+    /// <summary>
+    /// Downloads one file of an object; the relative directory defaults to empty.
+    /// </summary>
+    public interface IFileDownloadService
+    {
+        string DownloadFile(VaultHolder vault, ObjectInfo objectInfo, ObjectFileInfo fileInfo, DownloadType downloadType, string relativeFileDirectory = "");
+    }
+}

@@ -1,0 +1,42 @@
+using MFilesApi.Factories;
+using MFilesApi.Models;
+using MFilesAPI;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MFilesApi.Services;
+
+public class ObjectHistoryService : IObjectHistoryService
+{
+    private readonly IObjectVersionFactory _versionFactory;
+
+    public ObjectHistoryService(IObjectVersionFactory c)
+    {
+        _versionFactory = c;
+    }
+
+    public IEnumerable<IObjectVersionInfo> GetObjectHistory(IVaultContext c, IObjectVersionInfo e, DateTime? f, DateTime? g)
+    {
+        // The whole history is fetched for the object ID, and the version number is ignored.
+        MFilesAPI.ObjVer objVerFrom = ObjVerFactory.NewObjVerFrom(e.GetObjVer());
+        ObjectVersions objectVersions = c.Vault.ObjectOperations.GetHistory(objVerFrom.ObjID);
+        List<IObjectVersionInfo> list = new List<IObjectVersionInfo>();
+        foreach (ObjectVersion item in objectVersions)
+        {
+            // Bounds compare dates only and both are inclusive, so a version modified at 23:59 on
+            // the end date is still kept. A null bound leaves that side open.
+            if (f.HasValue && item.LastModifiedUtc.Date < f.Value.Date)
+            {
+                continue;
+            }
+            if (g.HasValue && item.LastModifiedUtc.Date > g.Value.Date)
+            {
+                continue;
+            }
+            list.Add(_versionFactory.Create(c.Vault, item));
+        }
+        // The result is materialized, so the vault is not queried again when callers enumerate.
+        return list.ToArray();
+    }
+}

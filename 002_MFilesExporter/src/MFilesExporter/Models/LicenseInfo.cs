@@ -1,0 +1,11 @@
+namespace MFilesExporter.Models
+{
+    /// <summary>
+    /// Pairs a downloaded licence with the result of checking it.
+    /// </summary>
+    public class LicenseInfo(DownloadLicenseModel license, bool isValid)
+    {
+        public DownloadLicenseModel License { get; } = license;
+        public bool IsValid { get; } = isValid;
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Linq;
+
+namespace MFilesExporter.Models
+{
+    internal static class ValidationExtensions
+    {
+        public static string JoinErrorMessages(this IValidationResults c)
+        {
+            // A null message becomes an empty line, so the line count always matches the error
+            // count.
+            return string.Join(Environment.NewLine,
+                               c.Errors().Select(e => e.ErrorMessage ?? ""));
+        }
+
+        public static bool HasErrors(this IValidationResults c)
+        {
+            // Errors() is called here and in JoinErrorMessages, so it must not return null.
+            return c.Errors().Length != 0;
+        }
+    }
+}
