@@ -12,6 +12,10 @@ using System.Windows.Markup;
 
 namespace MFilesExporter
 {
+    public partial class App : Application
+    {
+    }
+
     public class AppModule : Autofac.Module
     {
         protected override void Load(ContainerBuilder c)
@@ -54,7 +58,7 @@ namespace MFilesExporter
             }).SingleInstance();
 
 
-            c.RegisterModule<MFilesApi.MFilesApiModule>();
+            c.RegisterModule<MFilesApi.DependencyModule>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using SquirrelEventHandler = MFilesExporter.Services.IAppUpdater;
 using MFilesExporter.Models;
 using MFilesExporter.Factories;
 using MFilesExporter.Services;

@@ -45,7 +45,7 @@ namespace MFilesApi.Factories
 		/// Returns the application only after Connect succeeds, so callers never receive an
 		/// unconnected instance.
 		/// </summary>
-		public MFilesServerApplication ConnectToServer(MFilesConnection connection)
+		public MFilesServerApplication ConnectToServer(ConnectionDetails connection)
 		{
 			// Resolved before the application is created, so an unsupported transport throws
 			// without creating anything.

@@ -20,5 +20,10 @@ namespace MFilesApi.Models
         public int Id { get; set; }
 
         public int Version { get; set; }
+
+        /// <summary>
+        /// The object type; an object is known by type and ID together.
+        /// </summary>
+        public int Type { get; set; }
     }
 }

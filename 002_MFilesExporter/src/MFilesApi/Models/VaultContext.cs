@@ -2,7 +2,7 @@ using MFilesAPI;
 
 namespace MFilesApi.Models
 {
-    public class VaultContext
+    public class VaultContext : IVaultContext
     {
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ObjectFileVersion = MFilesApi.Models.ObjectFileInfo;
 using MFilesApi.Factories;
 using MFilesApi.Models;
 using MFilesAPI;
@@ -8,6 +9,8 @@ namespace MFilesApi.Services;
 
 public class ExportService : IFileDownloadService
 {
+    private const int BlockSize = 1024 * 1024;
+
     private readonly IFileNameFactory _pathFactory;
 
     public ExportService(IFileNameFactory c)
@@ -39,7 +42,7 @@ public class ExportService : IFileDownloadService
         return text2;
     }
 
-    public string DownloadObjectFile(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, DownloadType g, string i, IDownloadContext l)
+    public string DownloadFile(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, DownloadType g, string i, IDownloadContext l)
     {
         string text = FindDestination(e, f, i, l);
         string result;
@@ -58,16 +61,23 @@ public class ExportService : IFileDownloadService
 
     private string DownloadToFile(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, string g, string i)
     {
-        c.Vault.ObjectFileOperations.DownloadFile(f.Id, f.Version, i);
+        c.Vault.ObjectFileOperations.DownloadFile(f.Id, f.GetRevision(), i);
         return i;
     }
 
     private byte[] DownloadToMemory(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f)
     {
-        FileDownloadSession fileDownloadSession = c.Vault.ObjectFileOperations.DownloadFileInBlocks_Begin(f.Id, f.Version);
-        // Only a single block is read, starting at offset 0, with the object type passed as the
-        // block size.
-        return c.Vault.ObjectFileOperations.DownloadFileInBlocks_ReadBlock(fileDownloadSession.DownloadID, (int)f.ObjectType, 0L);
+        FileDownloadSession fileDownloadSession = c.Vault.ObjectFileOperations.DownloadFileInBlocks_Begin(f.Id, f.GetRevision());
+        // Blocks are read from offset 0 on until the whole file is in memory.
+        using var memory = new MemoryStream();
+        byte[] block;
+        do
+        {
+            block = c.Vault.ObjectFileOperations.DownloadFileInBlocks_ReadBlock(fileDownloadSession.DownloadID, BlockSize, memory.Length);
+            memory.Write(block, 0, block.Length);
+        }
+        while (block.Length > 0 && memory.Length < fileDownloadSession.FileSize);
+        return memory.ToArray();
     }
 
     private string WriteAllBytesToDisk(IVaultContext c, IObjectVersionInfo e, ObjectFileVersion f, string g, string i)

@@ -7,6 +7,6 @@ namespace MFilesApi.Services
     /// </summary>
     public interface IFileDownloadService
     {
-        string DownloadFile(VaultHolder vault, ObjectInfo objectInfo, ObjectFileInfo fileInfo, DownloadType downloadType, string relativeFileDirectory = "");
+        string DownloadFile(IVaultContext vault, IObjectVersionInfo objectInfo, ObjectFileInfo fileInfo, DownloadType downloadType, string relativeFileDirectory, IDownloadContext downloadContext);
     }
 }

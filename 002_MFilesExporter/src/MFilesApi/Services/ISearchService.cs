@@ -1,3 +1,6 @@
+using DeletedFilterMode = MFilesApi.Factories.IStatusMode;
+using ObjectInfo = MFilesApi.Models.IObjectVersionInfo;
+using VaultHolder = MFilesApi.Models.IVaultContext;
 using MFilesApi.Factories;
 using MFilesApi.Models;
 using System.Collections.Generic;

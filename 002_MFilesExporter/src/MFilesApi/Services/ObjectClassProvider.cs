@@ -7,7 +7,7 @@ using MFilesAPI;
 
 namespace MFilesApi.Services
 {
-    public class ObjectClassProvider : ServiceBase
+    public class ObjectClassProvider : ServiceBase, IClassService
     {
         private readonly ModelFactory modelFactory;
 
@@ -79,7 +79,7 @@ namespace MFilesApi.Services
             return classProperties;
         }
 
-        public IEnumerable<ClassModel> GetObjectClasses(VaultConnection connection)
+        public IEnumerable<ClassModel> GetObjectClasses(IVaultContext connection)
         {
             Vault vault = connection.Vault;
             ObjectClasses objectClasses = vault.ClassOperations.GetAllObjectClasses();

@@ -19,10 +19,10 @@ public class ObjectHistoryService : IObjectHistoryService
     public IEnumerable<IObjectVersionInfo> GetObjectHistory(IVaultContext c, IObjectVersionInfo e, DateTime? f, DateTime? g)
     {
         // The whole history is fetched for the object ID, and the version number is ignored.
-        MFilesAPI.ObjVer objVerFrom = ObjVerFactory.NewObjVerFrom(e.GetObjVer());
+        MFilesAPI.ObjVer objVerFrom = ObjVerFactory.NewObjVerFrom(e.ToObjectVer());
         ObjectVersions objectVersions = c.Vault.ObjectOperations.GetHistory(objVerFrom.ObjID);
         List<IObjectVersionInfo> list = new List<IObjectVersionInfo>();
-        foreach (ObjectVersion item in objectVersions)
+        foreach (MFilesAPI.ObjectVersion item in objectVersions)
         {
             // Bounds compare dates only and both are inclusive, so a version modified at 23:59 on
             // the end date is still kept. A null bound leaves that side open.

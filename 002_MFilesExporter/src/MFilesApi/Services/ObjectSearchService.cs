@@ -1,3 +1,8 @@
+using DeletedFilterMode = MFilesApi.Factories.IStatusMode;
+using ObjectInfo = MFilesApi.Models.IObjectVersionInfo;
+using ObjectSearchMode = MFilesApi.Factories.IConditionMode;
+using SearchConditionBuilder = MFilesApi.Factories.ISearchConditionFactory;
+using VaultHolder = MFilesApi.Models.IVaultContext;
 using MFilesAPI;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,11 +35,11 @@ namespace MFilesApi.Services
             // Result cap for the single query, roughly half of int.MaxValue, so one query can
             // return every match; the last argument is the search timeout.
             var segmentSize = (int.MaxValue / 2) + 3;
-            var conditions = _SearchConditionBuilder.Create(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
+            var conditions = _SearchConditionBuilder.CreateSearchConditions(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
             var result = vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(conditions, _SearchFlags, false, segmentSize, 3600);
             // The server gives no fixed order, so the batch is materialised and sorted by object
             // ID before it is returned.
-            return _ObjectResultMapper.Create(vault.Vault, result).ToArray().OrderBy(o => { return o.VersionData().Id; });
+            return _ObjectResultMapper.Create(vault.Vault, result).ToArray().OrderBy(o => { return o.ToObjectVer().Id; });
         }
 
         /// <summary>
@@ -47,12 +52,12 @@ namespace MFilesApi.Services
             int segmentIndex = 0;
             do
             {
-                var conditions = _SearchConditionBuilder.Create(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
+                var conditions = _SearchConditionBuilder.CreateSearchConditions(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
                 // Adds the condition for the current segment to the shared class and deleted
                 // filters.
-                conditions.Add(-1, _SearchConditionBuilder.CreateSegmentCondition(segmentSize, segmentIndex));
+                conditions.Add(-1, _SearchConditionBuilder.CreateObjectIdCondition(segmentSize, segmentIndex));
                 var result = vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(conditions, _SearchFlags, false, 0, 0);
-                foreach (var res in _ObjectResultMapper.Create(vault.Vault, result).ToArray().OrderBy(o => o.VersionData().Id))
+                foreach (var res in _ObjectResultMapper.Create(vault.Vault, result).ToArray().OrderBy(o => o.ToObjectVer().Id))
                 {
                     yield return res;
                 }
@@ -64,8 +69,8 @@ namespace MFilesApi.Services
             // or beyond the given segment.
             bool CountIsBigger(int offset, int size)
             {
-                var lastSearchConditions = _SearchConditionBuilder.Create(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
-                lastSearchConditions.Add(-1, _SearchConditionBuilder.CreateCondition(size, offset));
+                var lastSearchConditions = _SearchConditionBuilder.CreateSearchConditions(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
+                lastSearchConditions.Add(-1, _SearchConditionBuilder.ChangeSet(size, offset));
                 return vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(lastSearchConditions, _SearchFlags, false, 1, 0).Count > 0;
             }
         }
@@ -90,7 +95,7 @@ namespace MFilesApi.Services
                 int[] classes = classIds;
                 foreach (int classId in classes)
                 {
-                    var segment = new SearchSegment(classId, searchDeleted, ObjectSearchMode.ClassId, _SearchFlags, segmentSize);
+                    var segment = new SearchSegment(classId, searchDeleted, ObjectSearchMode.Equality, _SearchFlags, segmentSize);
                     // Each class must be searched, so the loop continues after a class's results
                     // run out instead of ending the sequence.
                     foreach (ObjectInfo res in Search(vault, segment)) yield return res;
@@ -111,7 +116,7 @@ namespace MFilesApi.Services
         
         private int GetObjectCount(Vault vault, int classId, DeletedFilterMode searchDeleted, ObjectSearchMode searchMode, MFSearchFlags searchFlags)
         {
-            var conditions = _SearchConditionBuilder.Create(classId, searchDeleted, searchMode);
+            var conditions = _SearchConditionBuilder.CreateSearchConditions(classId, searchDeleted, searchMode);
             return vault.ObjectSearchOperations.GetObjectCountInSearch(conditions, searchFlags);
         }
 
@@ -125,7 +130,7 @@ namespace MFilesApi.Services
                 return this.GetObjectCount(vault.Vault, -1, searchDeleted, ObjectSearchMode.All, _SearchFlags);
             }
 
-            return classIds.Select(c => this.GetObjectCount(vault.Vault, c, searchDeleted, ObjectSearchMode.ClassId, _SearchFlags)).Sum();
+            return classIds.Select(c => this.GetObjectCount(vault.Vault, c, searchDeleted, ObjectSearchMode.Equality, _SearchFlags)).Sum();
         }
 
         /// <summary>

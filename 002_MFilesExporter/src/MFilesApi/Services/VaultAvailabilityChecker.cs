@@ -1,9 +1,12 @@
+using System.Threading.Tasks;
 using MFilesAPI;
 using MFilesApi.Models;
+using MFilesExporter.Models;
+using MFilesExporter.Services;
 
 namespace MFilesApi.Services
 {
-    public class VaultAvailabilityChecker : VaultCheckerBase
+    public class VaultAvailabilityChecker : VaultCheckerBase, IRecordProvider
     {
         /// <summary>
         /// Creating a vault COM object fails with a COMException when the client is not registered
@@ -21,6 +24,16 @@ namespace MFilesApi.Services
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The start-up requirements: the vault client must be installed.
+        /// </summary>
+        public Task<RequirementCheckResult> GetFileCommands()
+        {
+            return Task.FromResult(IsVaultAvailable()
+                ? new RequirementCheckResult()
+                : new RequirementCheckResult(new MissingRequirement(RequirementKind.VaultClient, "Vault client", "The vault client is not installed on this machine.")));
         }
     }
 }

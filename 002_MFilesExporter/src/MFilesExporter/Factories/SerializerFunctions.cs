@@ -1,3 +1,5 @@
+using VaultConnection = MFilesApi.Models.ExportParameters;
+using VaultConnectionSettings = MFilesApi.Models.ConnectionDetails;
 using MFilesApi.Models;
 using MFilesExporter.Models;
 

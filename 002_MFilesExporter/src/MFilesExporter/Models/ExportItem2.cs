@@ -1,6 +1,6 @@
 namespace MFilesExporter.Models
 {
-    public class ExportItem2 : ExportProgress
+    public class ExportItem2 : ExportRecord
     {
         /// <summary>
         /// Both strings start empty so binding code never sees null.

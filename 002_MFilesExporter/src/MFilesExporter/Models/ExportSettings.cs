@@ -1,3 +1,4 @@
+using VaultSession = MFilesApi.Models.IVaultContext;
 using MFilesApi.Models;
 using MFilesApi.Services;
 using System;
@@ -28,6 +29,7 @@ namespace MFilesExporter.Models
         public string Password { get; set; }
         public string Domain { get; set; }
         public string Server { get; set; }
+        public string Vault { get; set; }
         public string Filter { get; set; }
         public string FilePrefix { get; set; }
         public string LogPath { get; set; }

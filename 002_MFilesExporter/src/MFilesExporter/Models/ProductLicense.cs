@@ -1,4 +1,5 @@
 using System;
+using State = MFilesExporter.Models.ValidationResult;
 
 namespace MFilesExporter.Models;
 
@@ -11,6 +12,18 @@ public class ProductLicense
     private readonly DateTime _releaseDate;
     private readonly State _state;
     private readonly bool _trial;
+
+    public ProductLicense(string name, string licenseKey, string license, DateTime? expiryDate, DateTime releaseDate, bool isValid)
+    {
+        _name = name;
+        _publicKey = licenseKey;
+        _privateKey = license;
+        _persistentLicenseEpiry = expiryDate;
+        _releaseDate = releaseDate;
+        _trial = isValid;
+        // A licence whose signature is not verified stays Unknown.
+        _state = isValid ? ValidationResult.Valid : ValidationResult.Unknown;
+    }
 
     public string Name => _name;
 

@@ -1,3 +1,4 @@
+using ObjectFileVersion = MFilesApi.Models.ObjectFileInfo;
 using MFilesApi.Models;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,11 @@
 namespace MFilesExporter.Models {
     /// <summary>
-    /// The only named member is 2, so default(ValidationResult) is 0, which matches no name.
+    /// Valid is 2 and Unknown is 1, so default(ValidationResult) is 0, which matches no name.
     /// </summary>
     public enum ValidationResult
     {
 
+        Unknown = 1,
         Valid = 2
     }
 }

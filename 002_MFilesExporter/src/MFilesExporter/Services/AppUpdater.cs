@@ -1,3 +1,5 @@
+using ReportOptions = MFilesExporter.Models.ExportSettings;
+using System;
 using System.ComponentModel;
 using System.IO;
 using System.Threading.Tasks;
@@ -29,5 +31,77 @@ namespace MFilesExporter.Services
         /// </summary>
         TextWriter CreateWriter(ExportRequest request);
         Task WriteReport (TextWriter writer, ReportOptions options ) ;
+    }
+
+    /// <summary>
+    /// Checks the update feed folder named by the setting UpdateFeed (relative to the program's
+    /// folder) and applies the newest release from it.
+    /// </summary>
+    internal class AppUpdater : ViewModelBase, IAppUpdater
+    {
+        private readonly ISettingsRepo settings;
+        private bool isUpdatingEnabled;
+        private UpdateInfo currentUpdateInfo;
+
+        public AppUpdater(ISettingsRepo settings)
+        {
+            this.settings = settings;
+            isUpdatingEnabled = !string.IsNullOrEmpty(settings.GetSetting("UpdateFeed"));
+        }
+
+        public bool IsUpdatingEnabled
+        {
+            get => isUpdatingEnabled;
+            set
+            {
+                if (isUpdatingEnabled != value)
+                {
+                    isUpdatingEnabled = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        public UpdateInfo CurrentUpdateInfo
+        {
+            get => currentUpdateInfo;
+            private set
+            {
+                if (currentUpdateInfo != value)
+                {
+                    currentUpdateInfo = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        private string FeedFolder()
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings.GetSetting("UpdateFeed"));
+        }
+
+        /// <summary>
+        /// With updating disabled nothing is checked and the last result stays.
+        /// </summary>
+        public async Task<UpdateInfo> CheckForUpdates()
+        {
+            if (IsUpdatingEnabled)
+            {
+                using var manager = new UpdateManager(FeedFolder());
+                CurrentUpdateInfo = await manager.CheckForUpdate();
+            }
+            return CurrentUpdateInfo;
+        }
+
+        public void UpdateApp()
+        {
+            using var manager = new UpdateManager(FeedFolder());
+            manager.UpdateApp().Wait();
+        }
+
+        public void HandleSquirrelEvents()
+        {
+            SquirrelAwareApp.HandleEvents();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using ChartData = MFilesExporter.Models.ExportProgressState;
 using MFilesExporter.Models;
 using System;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+using IMainWindowViewModel = MFilesExporter.Services.IMainWindowProvider;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;

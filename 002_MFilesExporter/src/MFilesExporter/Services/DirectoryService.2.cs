@@ -2,7 +2,7 @@ using System.IO;
 
 namespace MFilesExporter.Services
 {
-    internal class DirectoryService : IPathValidator
+    internal partial class DirectoryService : IPathValidator
     {
         /// <summary>
         /// Creates the full path including missing parents; an existing directory is left as is.

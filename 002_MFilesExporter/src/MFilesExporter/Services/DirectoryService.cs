@@ -1,8 +1,9 @@
+using IIoService = MFilesExporter.Services.IExclusionFilter;
 using System.IO;
 
 namespace MFilesExporter.Services
 {
-    internal class DirectoryService : IIoService
+    internal partial class DirectoryService : IIoService
     {
         public void Exclude(string directory)
         {

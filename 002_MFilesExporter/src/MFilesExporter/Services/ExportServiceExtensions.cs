@@ -9,7 +9,7 @@ namespace MFilesExporter.Services
         /// <summary>
         /// Runs an export that cannot be cancelled, for callers with no token.
         /// </summary>
-        public static Task<ExportResult> Export( this IExportService exportService, ExportRequest request, Action<ExportProgress> progress )
+        public static Task<ExportResult> Export( this IExportService exportService, ExportRequest request, Action<ExportRecord> progress )
         {
             return exportService.Export(request, progress, System.Threading.CancellationToken.None);
         }

@@ -1,3 +1,7 @@
+using IDirectoryService = MFilesExporter.Services.IPathValidator;
+using IVaultObjectSearchService = MFilesApi.Services.ISearchService;
+using ObjectClass = MFilesApi.Models.ClassModel;
+using ProcessResult = MFilesExporter.Models.ExportItemResult;
 using MFilesApi.Factories;
 using MFilesApi.Models;
 using MFilesApi.Services;
@@ -30,6 +34,7 @@ namespace MFilesExporter.Services
         private readonly ISettingsRepo settingsRepo;
         private readonly IExportLogService exportLogService;
         private readonly IObjectHistoryService historyService;
+        private readonly IConsoleWriters consoleWriters;
 
         /// <summary>
         /// 匯出器建構子：注入所有需要的服務與虛擬檔建立工廠
@@ -44,7 +49,8 @@ namespace MFilesExporter.Services
             IDirectoryService _directoryService,
             ISettingsRepo _settingsRepo,
             IExportLogService _exportLogService,
-            IObjectHistoryService _historyService)
+            IObjectHistoryService _historyService,
+            IConsoleWriters _consoleWriters)
         {
             searchService = _searchService;
             createExportFileFactory = _createExportFileFactory;
@@ -57,6 +63,7 @@ namespace MFilesExporter.Services
             settingsRepo = _settingsRepo;
             exportLogService = _exportLogService;
             historyService = _historyService;
+            consoleWriters = _consoleWriters;
         }
 
         // Factories
@@ -89,8 +96,8 @@ namespace MFilesExporter.Services
                 record.ObjectId = t.fileModel.ToObjectVer().Id;
                 record.SetObjectVersion(t.fileModel.ToObjectVer().Version);
                 record.ExportedFile = t.sourceFile?.FileName ?? string.Empty;
-                record.Version = t.sourceFile?.Version ?? -1;
-                record.Id = t.sourceFile?.Id ?? -1;
+                record.Version = t.sourceFile?.GetRevision() ?? -1;
+                record.FileId = t.sourceFile?.Id ?? -1;
                 record.SetFileSize(t.sourceFile?.GetSize() ?? 0L);
                 record.Result = t.Result;
                 record.ResultText = t.ResultText;
@@ -123,7 +130,7 @@ namespace MFilesExporter.Services
         /// <summary>
         /// 非同步匯出物件或檔案的方法，執行於背景執行緒，避免 UI 阻塞。
         /// </summary>
-        public async Task<ExportResult> Export(ExportRequest request, Action<ExportProgress> progress, CancellationToken ct)
+        public async Task<ExportResult> Export(ExportRequest request, Action<ExportRecord> progress, CancellationToken ct)
         {
             // Task.Run keeps the whole export off the UI thread, so progress is invoked from a
             // background thread.
@@ -158,13 +165,13 @@ namespace MFilesExporter.Services
                     request.SegmentSize));
 
                 IEnumerable<IObjectVersionInfo> objs = 
-                    this.searchService.SearchByPagedModel(    // 分段模式，每次取一定數量的物件
+                    this.searchService.SearchObjects(    // 分段模式，每次取一定數量的物件
                         vault,
                         request.GetTargetTypeId(),
                         request.GetTargetMode(),
                         request.GetTargetType(),
                         request.SegmentSize);           //物件每次抓取之數量
-                IEnumerable<ObjectClass> classes = this.classService.GetAllClasses(vault); //列舉所有物件類別
+                IEnumerable<ObjectClass> classes = this.classService.GetObjectClasses(vault); //列舉所有物件類別
                 // ToDictionary throws if two classes share an Id.
                 Dictionary<int, ObjectClass> classesDict = classes.ToDictionary(t => t.Id); //轉成字典方便查找
                 CsvExporter csvExporter = this.createCsvExporter(classes);
@@ -172,13 +179,14 @@ namespace MFilesExporter.Services
                 {
                     ExportFileFactory exportFileFactory = this.createExportFileFactory(classes);
                     // Created before the loop because DownloadFile writes under this folder.
-                    if (directoryService.Exists(request.GetOutputFolder()) == false)  // 建立輸出資料夾
+                    if (directoryService.IsValidPath(request.GetOutputFolder()) == false)  // 建立輸出資料夾
                     {
-                        directoryService.Create(request.GetOutputFolder());
+                        directoryService.EnsureDirectory(request.GetOutputFolder());
                     }
 
                     foreach (var targetObj in objs)
                     {
+                        ct.ThrowIfCancellationRequested();
                         // 取出物件類別
                         ObjectClass classItem = classesDict.TryGetValue(targetObj.Class, out var value)
                             ? value
@@ -234,7 +242,7 @@ namespace MFilesExporter.Services
                         {
                             // Null bounds request the full history, and each historical version is
                             // exported separately.
-                            foreach (var version in historyService.GetHistory(vault, targetObj, null, null))
+                            foreach (var version in historyService.GetObjectHistory(vault, targetObj, null, null))
                             {
                                 await ExportObjectAsync(version);
                             }
@@ -242,7 +250,7 @@ namespace MFilesExporter.Services
                         else if (request.GetVersionSettings().Mode == ExportVersionMode.TimeRange)
                         {
                             // Only versions inside the From/Until range are exported.
-                            foreach (var version in historyService.GetHistory(vault, targetObj, request.GetVersionSettings().From, request.GetVersionSettings().Until))
+                            foreach (var version in historyService.GetObjectHistory(vault, targetObj, request.GetVersionSettings().From, request.GetVersionSettings().Until))
                             {
                                 await ExportObjectAsync(version);
                             }
@@ -267,6 +275,45 @@ namespace MFilesExporter.Services
                     return report;
                 }
             });
+        }
+
+        /// <summary>
+        /// With no request the window takes over; a request holding an argument error ends with
+        /// InvalidArguments; otherwise the export runs here and writes its progress text to
+        /// standard output.
+        /// </summary>
+        public async Task<Models.ProcessResult> Execute(ExportRequest request, Func<ExportOutcome> takeOverPage)
+        {
+            var result = new Models.ProcessResult();
+            if (request == null)
+            {
+                result.SetExitCode(takeOverPage() == ExportOutcome.Error ? ExitCode.ExportFailed : ExitCode.Success);
+            }
+            else if (request.Error != null)
+            {
+                consoleWriters.ErrorWriter().WriteLine(request.Error);
+                result.SetExitCode(ExitCode.InvalidArguments);
+            }
+            else
+            {
+                try
+                {
+                    await Export(request, p =>
+                    {
+                        if (p is ExportMessage message)
+                        {
+                            consoleWriters.OutWriter().WriteLine(message.Text);
+                        }
+                    }, CancellationToken.None);
+                    result.SetExitCode(ExitCode.Success);
+                }
+                catch (Exception ex)
+                {
+                    consoleWriters.ErrorWriter().WriteLine(ex.Message);
+                    result.SetExitCode(ExitCode.ExportFailed);
+                }
+            }
+            return result;
         }
 
         /// <summary>
@@ -337,7 +384,7 @@ namespace MFilesExporter.Services
                 // capped file-less entry is reported as Skipped rather than CsvOnly.
                 if (shouldExport == false)
                 {
-                    Report($"已達使用者設定的最大匯出檔案數限制 (MaximumFileCount)，跳過匯出檔案: {fileModel.GetDisplayName()}", ProcessResult.Skipped, "已跳過");
+                    Report($"已達使用者設定的最大匯出檔案數限制 (MaximumFileCount)，跳過匯出檔案: {fileModel.GetDisplayName()}", ProcessResult.Ignored, "已跳過");
                 }
                 else if(sourceFile == null)
                 {
@@ -352,7 +399,7 @@ namespace MFilesExporter.Services
                     string copiedPath = this.fileDownloadService.DownloadFile(vault, fileModel, sourceFile, request.GetDownloadSettings(), keyName, downloadContext);
                     
                     //log
-                    this.exportLogService.LogExportedFile(copiedPath, sourceFile.GetExtension(), sourceFile.GetLastModified());
+                    this.exportLogService.LogExportedFile(copiedPath, Path.GetExtension(sourceFile.FileName), sourceFile.GetModifiedUtc());
                     
                     Report($"檔案已匯出至: {copiedPath}", ProcessResult.Success, "成功");
                 }

@@ -10,6 +10,12 @@ namespace MFilesExporter.Services
     /// </summary>
     internal interface IExportService
     {
-        Task<ExportModel> Export(ExportRequestModel request, Action<ExportProgressModel> progress, System.Threading.CancellationToken ct);
+        Task<ExportResult> Export(ExportRequest request, Action<ExportRecord> progress, System.Threading.CancellationToken ct);
+
+        /// <summary>
+        /// Runs the request from the command line, or the window when there is none, and gives the
+        /// process result.
+        /// </summary>
+        Task<ProcessResult> Execute(ExportRequest request, Func<ExportOutcome> takeOverPage);
     }
 }

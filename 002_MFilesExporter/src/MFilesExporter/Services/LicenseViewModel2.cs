@@ -1,3 +1,7 @@
+using ILicenseInfoFactory = MFilesExporter.Factories.ILicenseResponseMapper;
+using ILicenseRepository = MFilesExporter.Repositories.IFileRepository;
+using License = MFilesExporter.Models.ProductLicense;
+using LicenseResult = MFilesExporter.Models.LicenseInfo;
 using MFilesExporter.Factories;
 using MFilesExporter.Models;
 using MFilesExporter.Repositories;
@@ -56,7 +60,7 @@ namespace MFilesExporter.Services
             _logger = logger;
             // Blocks the constructor on loading the stored key; any failure in loading or parsing
             // yields an "Unknown" license instead of an exception.
-            _licenseModel = AsyncHelpers.TryAndCatch(CreateLicenseAsync(), (t) => t, UnknownLicense);
+            _licenseModel = AsyncHelpers.MatchResult(CreateLicenseAsync(), (t) => t, UnknownLicense);
         }
 
         private License UnknownLicense(string licenseKey, string email)
@@ -69,8 +73,8 @@ namespace MFilesExporter.Services
         {
             // The key text itself is expected to be JSON; malformed JSON makes the deserialize
             // throw, which TryAndCatch turns into null.
-            var task = AsyncHelpers.Async(() => JsonConvert.DeserializeObject<LicenseResponseModel>(licenseKey));
-            return AsyncHelpers.TryAndCatch(task, t => t, (ex) => null);
+            var task = AsyncHelpers.RunAsTask(() => JsonConvert.DeserializeObject<LicenseResponseModel>(licenseKey));
+            return AsyncHelpers.MatchResult(task, t => t, (ex) => null);
         }
 
         public License CreateLicense(string licenseKey, string email)
@@ -80,17 +84,17 @@ namespace MFilesExporter.Services
             // JSON "null" also deserializes to null and so falls through to the unknown license.
             if (response != null)
             {
-                LicenseResult licenseJson = _publicKeyFactory.Create(response);
+                LicenseResult licenseJson = _publicKeyFactory.MapLicenseResponse(response);
                 // Validity comes only from the RSA check on the factory result; expiration is
                 // passed along, not compared with now.
-                return new License(licenseJson.License.Email, licenseJson.License.LicenseKey, licenseKey, new DateTime?(licenseJson.License.ExpirationDate), now, licenseJson.VerifyRSA());
+                return new License(licenseJson.License.Email, licenseJson.License.LicenseKey, licenseKey, new DateTime?(licenseJson.License.ExpirationDate), now, licenseJson.IsValid);
             }
             return UnknownLicense(licenseKey, email);
         }
 
         private async Task<License> CreateLicenseAsync()
         {
-            string licenseKey = await _licenseKeyRepository.GetLicenseKey();
+            string licenseKey = await _licenseKeyRepository.ReadContentAsync();
             return CreateLicense(licenseKey, string.Empty);
         }
 
@@ -98,7 +102,7 @@ namespace MFilesExporter.Services
         {
             // A failure to persist the key is only logged; the license below is still built from
             // the new key, so the UI can show a key that was not saved.
-            AsyncHelpers.TryAndCatch(_licenseKeyRepository.UpdateValue(licenseKey), () => { }, HandleException);
+            AsyncHelpers.SubscribeCompletion(_licenseKeyRepository.WriteContentAsync(licenseKey), () => { }, HandleException);
             LicenseModel = CreateLicense(licenseKey, string.Empty);
         }
 

@@ -1,3 +1,4 @@
+using IProgressGui = MFilesExporter.Services.IImagePainter;
 using MFilesExporter.Models;
 using MFilesExporter.ViewModels;
 using SkiaSharp;

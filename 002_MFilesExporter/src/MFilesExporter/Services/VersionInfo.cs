@@ -8,7 +8,7 @@ namespace MFilesExporter.Services
         public DateTime GetBuildDate()
         {
             // Only the date part is returned, so callers never see a time of day.
-            var date = BuildDate.Date();
+            var date = BuildDate.BuildTimestamp.BuildDate;
             return date.Date;
         }
 

@@ -1,3 +1,8 @@
+using ExportEntryModel = MFilesExporter.Models.ExportFileRecord;
+using ExportEventModel = MFilesExporter.Models.ExportRecord;
+using ExportObjectModel = MFilesExporter.Models.ExportItem2;
+using ExportResult = MFilesExporter.Models.ExportItemResult;
+using IValueToStringConverter = MFilesExporter.Services.FileSizeFormatter;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -309,9 +314,9 @@ namespace MFilesExporter.ViewModels
             // The timer is created stopped, with no due time or period. It starts ticking only
             // when StartExport calls StartTimerUpdate.
             this.durationTimer = new Timer(this.OnDurationTimer);
-            this.cancelCommand = new CommandHandler(this.CancelCommandHandler, this.CancelCommandCanExecuteHandler);
-            this.completeCommand = new CommandHandler(this.CompleteCommandHandler);
-            this.openFolderCommand = new CommandHandler(this.OpenFolderCommandHandler);
+            this.cancelCommand = new RelayCommand(this.CancelCommandHandler, this.CancelCommandCanExecuteHandler);
+            this.completeCommand = new RelayCommand(this.CompleteCommandHandler, _ => true);
+            this.openFolderCommand = new RelayCommand(this.OpenFolderCommandHandler, _ => true);
             // This subscribes to its own event, so Status follows the two flags without each
             // setter having to call UpdateStatus.
             this.PropertyChanged += OnPropertyChanged;
@@ -341,7 +346,7 @@ namespace MFilesExporter.ViewModels
         {
             // Before StartExport there are no parameters, so the path is null and nothing is
             // opened.
-            string exportFolderPath = this.parameters?.GetExportFolder();
+            string exportFolderPath = this.parameters?.GetOutputFolder();
 
             if (exportFolderPath != null)
             {
@@ -439,10 +444,11 @@ namespace MFilesExporter.ViewModels
                 ExportedFile = e.ExportedFile,
                 Id = e.Id,
                 Title = e.Title,
-                Version = e.Version
+                Version = e.Version,
+                FileSize = e.GetFileSize()
             };
 
-            item.SetExportCancelled(e.IsExportCancelled());
+            item.SetExportCancelled(this.IsExportCancelled);
 
             // Any result not listed, including future enum values, is shown as an error.
             item.Result = e.Result switch
@@ -473,7 +479,7 @@ namespace MFilesExporter.ViewModels
                     // The total is kept in bytes and reformatted on every entry, so the displayed
                     // size never drifts from rounding earlier formatted values.
                     this.fileSizeSumBytes += item.FileSize;
-                    this.FileSizeSum = this.converter.ConvertFileSize(this.fileSizeSumBytes);
+                    this.FileSizeSum = this.converter.FormatSize(this.fileSizeSumBytes);
                     this.EntryCount += 1;
 
                     // Entries without an exported file, for example metadata-only rows, count as

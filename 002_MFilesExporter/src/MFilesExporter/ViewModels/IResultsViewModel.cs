@@ -18,7 +18,7 @@ namespace MFilesExporter.ViewModels
         /// <summary>
         /// Called once for each exported entry to update the counters and CurrentItem.
         /// </summary>
-        void OnEntryExported ( MFilesExporter.Models.ExportEventModel exportEventModel ) ;
+        void OnEntryExported ( MFilesExporter.Models.ExportRecord exportEventModel ) ;
         void StartExport ( MFilesExporter.Models.ExportRequest exportRequest ) ;
         void FinishExport ( ) ;
 

@@ -1,3 +1,4 @@
+using LicenseService = MFilesExporter.Services.ILicensePresenter;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -307,11 +308,11 @@ namespace MFilesExporter.ViewModels
             // Subscribing to licenseDialog.PropertyChanged ties this view model's lifetime to that
             // service.
             LicenseCommandHandlers handlers = new LicenseCommandHandlers(this, licenseDialog, urlFactory);
-            this.okCommand = new CommandHandler(handlers.OnApplyLicense);
-            this.cancelCommand = new CommandHandler(handlers.CancelCommandHandler);
-            this.viewLicenseCommand = new CommandHandler(handlers.OpenPurchasePage);
-            this.openLicensePageCommand = new CommandHandler(handlers.OpenSupportPage);
-            this.downloadLicenseCommand = new CommandHandler(handlers.DownloadLicense);
+            this.okCommand = new RelayCommand(handlers.OnApplyLicense, _ => true);
+            this.cancelCommand = new RelayCommand(handlers.CancelCommandHandler, _ => true);
+            this.viewLicenseCommand = new RelayCommand(handlers.OpenPurchasePage, _ => true);
+            this.openLicensePageCommand = new RelayCommand(handlers.OpenSupportPage, _ => true);
+            this.downloadLicenseCommand = new RelayCommand(handlers.DownloadLicense, _ => this.CanDownloadLicense);
             this.licenseService = licenseService;
             // Self-subscription drives the dependent properties: a key edit feeds the format
             // check, which feeds CanDownloadLicense. Setting License rebuilds the whole model.
@@ -331,7 +332,7 @@ namespace MFilesExporter.ViewModels
         {
             // Serialization failures map to an empty string instead of throwing. A null response
             // serializes to the JSON text null, not to an empty string.
-            return AsyncHelpers.Await(AsyncHelpers.Run(() => JsonConvert.SerializeObject(licenseResponse)),
+            return AsyncHelpers.MatchResult(AsyncHelpers.RunAsTask(() => JsonConvert.SerializeObject(licenseResponse)),
                 s => s,
                 ex => string.Empty);
         }
@@ -358,7 +359,7 @@ namespace MFilesExporter.ViewModels
         /// Updates this view model from the given license model.
         /// </summary>
         /// <param name="licenseModel">The license model.</param>
-        private void UpdateViewModel(Models.License licenseModel)
+        private void UpdateViewModel(Models.ProductLicense licenseModel)
         {
             // Each assignment raises PropertyChanged. Setting LicenseKey re-runs the format check,
             // and setting License re-enters OnLicensePropertyChanged, which calls CreateLicense
@@ -367,7 +368,7 @@ namespace MFilesExporter.ViewModels
             this.License = licenseModel.License;
             this.Name = licenseModel.Name;
             this.State = licenseModel.State;
-            this.ValidUntil = licenseModel.GetValidDate();
+            this.ValidUntil = licenseModel.GetExpiryDate();
         }
 
         #endregion
@@ -472,7 +473,7 @@ namespace MFilesExporter.ViewModels
                 try
                 {
                     licenseResponse =
-                        await this.owner.licenseService.GetLicenseFromPortalAsync(this.owner.LicenseKey);
+                        await this.owner.licenseService.FetchLicenseAsync(this.owner.LicenseKey);
                 }
                 catch (Exception)
                 {
@@ -532,7 +533,7 @@ namespace MFilesExporter.ViewModels
                 {
                     // Any change to License, whether typed, downloaded or set by UpdateViewModel,
                     // rebuilds the model from the current text and key.
-                    Models.License licenseModel = this.licenseDialog.CreateLicense(this.owner.License, this.owner.LicenseKey);
+                    Models.ProductLicense licenseModel = this.licenseDialog.CreateLicense(this.owner.License, this.owner.LicenseKey);
                     this.owner.UpdateViewModel(licenseModel);
                     return;
                 }

@@ -1,3 +1,6 @@
+using ExportSettingsService = MFilesExporter.Services.IExportService;
+using VersionProvider = MFilesExporter.Services.IAppInfo;
+using ViewInitializer = MFilesExporter.Services.IExportWizardLauncher;
 using MFilesExporter.Services;
 using MFilesExporter.ViewModels.Wizard;
 using System.Runtime.CompilerServices;
@@ -119,7 +122,7 @@ namespace MFilesExporter.ViewModels
             this.IsWizardVisible = true;
             // Runs last because it is handed the fully initialised view model, including both
             // child view models and the visibility flags.
-            viewInitializer.SelectWizardPage(this, wizardViewModel, exportViewModel, exportSettingsService);
+            viewInitializer.Show(this, wizardViewModel, exportViewModel, exportSettingsService);
         }
     }
 }

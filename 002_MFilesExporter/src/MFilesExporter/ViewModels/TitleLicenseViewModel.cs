@@ -1,3 +1,5 @@
+using License = MFilesExporter.Models.ProductLicense;
+using LicenseService = MFilesExporter.Services.ILicensePresenter;
 using MFilesExporter.Models;
 using MFilesExporter.Services;
 using System.ComponentModel;
@@ -53,7 +55,7 @@ namespace MFilesExporter.ViewModels
         {
             // The command only flips a flag on the shared service; showing the licence window is
             // left to whoever observes IsLicenseVisible.
-            this.showLicenseCommand = new DelegateCommand(_ => licenseService.IsLicenseVisible = true);
+            this.showLicenseCommand = new RelayCommand(_ => licenseService.IsLicenseVisible = true, _ => true);
             // Sets the field directly so the initial text is present before any binding attaches,
             // without raising a notification.
             this.text = this.GetLicenseText(licenseService.LicenseModel);

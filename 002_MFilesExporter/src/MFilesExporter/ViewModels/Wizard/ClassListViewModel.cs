@@ -156,8 +156,8 @@ namespace MFilesExporter.ViewModels.Wizard
             // An empty array lets CountChanged and the select commands run before any classes are
             // loaded, producing a count of zero.
             this.items = new ClassListItemViewModel[0];
-            this.selectAllCommand = new DelegateCommand(_ => this.SelectAll());
-            this.deselectAllCommand = new DelegateCommand(_ => this.DeselectAll());
+            this.selectAllCommand = new RelayCommand(_ => this.SelectAll(), _ => true);
+            this.deselectAllCommand = new RelayCommand(_ => this.DeselectAll(), _ => true);
             // The list shows every member of SearchType in its declaration order.
             this.searchTypes = (SearchType[])Enum.GetValues(typeof(SearchType));
             this.SelectedSearchType = SearchType.AllAtOnce;

@@ -1,5 +1,4 @@
 using System;
-using MFilesApi.Exceptions;
 using MFilesApi.Models;
 using MFilesExporter.ViewModels;
 

@@ -79,7 +79,7 @@ namespace MFilesExporter.ViewModels.Wizard
         }
         public ErrorViewModel()
         {
-            _ConfirmCommand = new DelegateCommand(_ => Confirm());
+            _ConfirmCommand = new RelayCommand(_ => Confirm(), _ => true);
             // This runs before any property is set, so IsVisible stays false until an error
             // actually arrives.
             PropertyChanged += UpdateVisibility;

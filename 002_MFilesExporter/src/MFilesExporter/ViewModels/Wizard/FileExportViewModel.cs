@@ -28,8 +28,8 @@ namespace MFilesExporter.ViewModels.Wizard
             _Vault = string.Empty;
 
 
-            this._BrowseCommand = new DelegateCommand(_ => Browse());
-            this._SetDefaultFolderCommand = new DelegateCommand(_ => ResetFolder());
+            this._BrowseCommand = new RelayCommand(_ => Browse(), _ => true);
+            this._SetDefaultFolderCommand = new RelayCommand(_ => ResetFolder(), _ => true);
 
             _FileFormatterService = fileFormatterService;
             _FilePicker = filePicker;
@@ -74,7 +74,7 @@ namespace MFilesExporter.ViewModels.Wizard
 
         public void Browse()
         {
-            var vaultFolder = this._FilePicker.PickFolder(this.Folder);
+            var vaultFolder = this._FilePicker.ShowFolderBrowserDialog(this.Folder);
             // A null result means the dialog was cancelled, and the current folder is kept.
             if (vaultFolder != null) this.Folder = vaultFolder;
         }

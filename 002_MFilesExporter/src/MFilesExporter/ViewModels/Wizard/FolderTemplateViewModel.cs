@@ -82,8 +82,8 @@ namespace MFilesExporter.ViewModels.Wizard
             // Grouping is set on the default view, so any control bound to PlaceHolderItems shows
             // the items grouped by PlaceHolderGroup.
             GroupItems(placeHolderItems);
-            addPlaceHolderCommand = new RelayCommand(AddPlaceHolder);
-            restoreDefaultCustomFolderTemplateCommand = new RelayCommand(RestoreDefaultCustomFolderTemplate);
+            addPlaceHolderCommand = new RelayCommand(AddPlaceHolder, _ => true);
+            restoreDefaultCustomFolderTemplateCommand = new RelayCommand(RestoreDefaultCustomFolderTemplate, _ => true);
 
             // Subscribing before the template is set below is what gives ExportFolder its first
             // value; in the other order it would stay empty until the next edit.
@@ -113,7 +113,7 @@ namespace MFilesExporter.ViewModels.Wizard
         {
             var view = CollectionViewSource.GetDefaultView(placeHolderItems);
             view.GroupDescriptions.Clear();
-            view.GroupDescriptions.Add(new PropertyGroupDescription(nameof(IPlaceHolderViewModel.PlaceHolderGroup)));
+            view.GroupDescriptions.Add(new PropertyGroupDescription(nameof(IPlaceHolderViewModel.Group)));
         }
 
         /// <summary>

@@ -1,3 +1,6 @@
+using ClassItem = MFilesApi.Models.ClassModel;
+using ClassService = MFilesApi.Services.IClassService;
+using ExportService = MFilesExporter.Services.ExportService;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +14,7 @@ using MFilesApi.Models;
 using MFilesApi.Services;
 using MFilesExporter.Factories;
 using MFilesExporter.Models;
+using MFilesExporter.Services;
 
 namespace MFilesExporter.ViewModels.Wizard
 {
@@ -43,6 +47,38 @@ namespace MFilesExporter.ViewModels.Wizard
         private bool isFinishVisible;
         private bool isNextVisible;
         private bool isLoading;
+
+        public WizardViewModel(IConnectionViewModel connectionViewModel, IVaultListViewModel vaultListViewModel,
+            IVersionExportViewModel versionExportViewModel, IClassListViewModel classListViewModel,
+            IFileExportViewModel fileExportViewModel, IFolderTemplateViewModel folderTemplateViewModel,
+            IErrorViewModel errorViewModel, IProgressViewModel progressViewModel, ConnectionChecker connectionChecker,
+            VaultService vaultService, ClassService classService, ObjectCountService objectCountService,
+            ExportService exportService, VaultInfoFactory vaultInfoFactory, PlaceHolderFactory placeHolderFactory)
+        {
+            this.connectionViewModel = connectionViewModel;
+            this.vaultListViewModel = vaultListViewModel;
+            this.versionExportViewModel = versionExportViewModel;
+            this.classListViewModel = classListViewModel;
+            this.fileExportViewModel = fileExportViewModel;
+            this.folderTemplateViewModel = folderTemplateViewModel;
+            this.errorViewModel = errorViewModel;
+            this.progressViewModel = progressViewModel;
+            this.connectionChecker = connectionChecker;
+            this.vaultService = vaultService;
+            this.classService = classService;
+            this.objectCountService = objectCountService;
+            this.exportService = exportService;
+            this.vaultInfoFactory = vaultInfoFactory;
+            this.placeHolderFactory = placeHolderFactory;
+            completedSubject = new Subject<ExportRequest>();
+            steps = ((WizardStep[])Enum.GetValues(typeof(WizardStep)))
+                .Select(step => (IWizardItemViewModel)new WizardItemViewModel { ItemType = step }).ToArray();
+            nextCommand = new RelayCommand(async _ => await Next(), _ => CanNext);
+            backCommand = new RelayCommand(_ => Back(), _ => CanBack);
+            finishCommand = new RelayCommand(_ => StartExport(), _ => true);
+            PropertyChanged += OnViewModelPropertyChanged;
+            CurrentItem = steps[0];
+        }
 
         public IWizardItemViewModel[] Items => steps;
 
@@ -188,14 +224,14 @@ namespace MFilesExporter.ViewModels.Wizard
         {
             if (CanBack)
             {
-                var currentIndex = Items.IndexOf(CurrentItem);
+                var currentIndex = Array.IndexOf(Items, CurrentItem);
                 var nextItem = Items[currentIndex - 1];
                 CurrentItem = nextItem;
                 ProgressViewModel.CurrentItem = nextItem.ItemType;
             }
         }
 
-        private VaultContext BuildVaultInfo() => vaultInfoFactory.Create(BuildExportParameters());
+        private VaultContext BuildVaultInfo() => vaultInfoFactory.CreateVaultContext(BuildExportParameters());
 
         /// <summary>
         /// The vault name and Guid come from the current list selection and are null when nothing
@@ -319,7 +355,7 @@ namespace MFilesExporter.ViewModels.Wizard
         {
             if (task.Status == TaskStatus.RanToCompletion)
             {
-                var currentIndex = Items.IndexOf(CurrentItem);
+                var currentIndex = Array.IndexOf(Items, CurrentItem);
                 var nextItem = Items[currentIndex + 1];
                 await RunStepTask(nextItem);
                 // navigate to the next page
@@ -413,7 +449,7 @@ namespace MFilesExporter.ViewModels.Wizard
         private void LoadClasses()
         {
             // get the classes of the vault
-            var classes = classService.List(BuildVaultInfo());
+            var classes = classService.GetObjectClasses(BuildVaultInfo());
             var items = classes.Select(CountClassItems);
             this.Send(() =>
             {
@@ -461,7 +497,7 @@ namespace MFilesExporter.ViewModels.Wizard
         private void LoadFolderTemplate()
         {
             // get the classes of the vault
-            var classes = classService.List(BuildVaultInfo());
+            var classes = classService.GetObjectClasses(BuildVaultInfo());
             this.Send(() =>
             {
                 FolderStructureViewModel.BaseExportFolder = FileExportViewModel.FileFolder;

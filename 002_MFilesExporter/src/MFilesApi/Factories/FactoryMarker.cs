@@ -1,0 +1,9 @@
+namespace MFilesApi.Factories
+{
+    /// <summary>
+    /// Marks this namespace for the dependency modules.
+    /// </summary>
+    public class FactoryMarker
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System.IO;
+using System.Linq;
+using MFilesApi.Models;
+using MFilesApi.Services;
+
+namespace MFilesApi.Factories
+{
+    public interface IFileNameFactory
+    {
+        string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, IDownloadContext context);
+    }
+
+    /// <summary>
+    /// Names a downloaded file after the vault file; a specific version gets the object version
+    /// added, e.g. "Report_v3.pdf", so versions of one file do not overwrite each other.
+    /// </summary>
+    public class FileNameFactory : IFileNameFactory
+    {
+        public string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, IDownloadContext context)
+        {
+            var name = context == IDownloadContext.SpecificVersion
+                ? $"{Path.GetFileNameWithoutExtension(file.FileName)}_v{objectVersion.ToObjectVer().Version}{Path.GetExtension(file.FileName)}"
+                : file.FileName;
+            return new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace MFilesApi.Factories
+{
+    public class ModelFactory
+    {
+    }
+}

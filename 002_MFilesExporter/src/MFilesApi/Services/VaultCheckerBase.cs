@@ -1,0 +1,6 @@
+namespace MFilesApi.Services
+{
+    public abstract class VaultCheckerBase
+    {
+    }
+}

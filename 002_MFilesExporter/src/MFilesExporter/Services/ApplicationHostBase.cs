@@ -1,0 +1,6 @@
+namespace MFilesExporter.Services
+{
+    internal abstract class ApplicationHostBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MFilesExporter.Services
+{
+    /// <summary>
+    /// Marks this namespace for the dependency module.
+    /// </summary>
+    public class ServicesMarker
+    {
+    }
+}
