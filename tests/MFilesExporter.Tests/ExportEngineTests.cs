@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using MFilesApi.Factories;
+using MFilesApi.Models;
+using MFilesApi.Services;
+using MFilesExporter.Models;
+using MFilesExporter.Services;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static MFilesExporter.Tests.TestVault;
+
+namespace MFilesExporter.Tests
+{
+    /// <summary>
+    /// The export engine (FileExporter) over the real vault layer and the vault stub's data.
+    /// </summary>
+    public class ExportEngineTests
+    {
+        private const string Header = "ObjectId,Version,Class,Title,FileName,FilePath,Name or title,Customer";
+
+        [Fact]
+        public async Task Export_WritesRowsFilesCountsAndProgress()
+        {
+            Use(Object(1, Version(1, 1, "Offer", "2024-01-01T10:00:00Z", false, File(10, 1, "Offer", "draft")),
+                    Version(2, 1, "Offer", "2024-01-02T10:00:00Z", false, File(10, 2, "Offer", "final"), File(11, 1, "Scan", "scan"))),
+                Object(2, Version(1, 1, "Memo", "2024-01-03T10:00:00Z")),
+                Object(3, Version(1, 1, "Gone", "2024-01-04T10:00:00Z", true, File(30, 1, "Gone", "gone"))));
+            var folder = NewFolder();
+
+            var (result, records) = await Run(Request(folder), max: null);
+
+            Assert.Equal(new[]
+            {
+                Header,
+                "1,2,Invoice,Offer,Offer.txt,,Offer,Customer of Offer",
+                "1,2,Invoice,Offer,Scan.txt,,Offer,Customer of Offer",
+                "2,1,Invoice,Memo,,,Memo,Customer of Memo",
+            }, Csv(folder));
+            Assert.Equal(new[] { "Offer.txt=final", "Scan.txt=scan" }, Written(folder));
+            Assert.Equal((2, 2, 3), (result.ObjectCount, result.FileCount, result.GetEntryCount()));
+            Assert.Equal(new[] { "Invoice/Offer", "Invoice/Memo" }, records.OfType<ExportItem2>().Select(e => e.Class + "/" + e.Title));
+            Assert.Equal(new[] { "10 Success", "11 Success", "-1 CsvOnly" }, records.OfType<ExportFileRecord>().Select(r => r.FileId + " " + r.Result));
+            Assert.Contains(records.OfType<ExportMessage>(), m => m.Text == "任務完成。");
+        }
+
+        private static async Task<(ExportResult, ExportRecord[])> Run(ExportRequest request, int? max = null)
+        {
+            var records = new ConcurrentQueue<ExportRecord>();
+            var result = await Exporter(new Settings(max)).Export(request, records.Enqueue, CancellationToken.None);
+            return (result, records.ToArray());
+        }
+
+        private static string[] Csv(string folder)
+        {
+            return System.IO.File.ReadAllLines(Path.Combine(folder, "metadata.csv"));
+        }
+
+        /// <summary>
+        /// The exported files as "relative path=content", in path order.
+        /// </summary>
+        private static string[] Written(string folder)
+        {
+            var files = Path.Combine(folder, "Files");
+            return Directory.GetFiles(files, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => f.Substring(files.Length + 1) + "=" + System.IO.File.ReadAllText(f)).ToArray();
+        }
+
+        private static void AddClass(string path, int id, string name)
+        {
+            var data = JObject.Parse(System.IO.File.ReadAllText(path));
+            ((JArray)data["servers"][0]["vaults"][0]["classes"]).Add(JObject.FromObject(new { id, name, objectType = 0, propertyDefs = new[] { new { id = 0, required = true } } }));
+            System.IO.File.WriteAllText(path, data.ToString());
+        }
+
+        private class Settings : ISettingsRepo
+        {
+            private readonly int? max;
+
+            public Settings(int? max)
+            {
+                this.max = max;
+            }
+
+            public int? GetMaximumFileCount()
+            {
+                return max;
+            }
+
+            public string GetSetting(string name)
+            {
+                return null;
+            }
+        }
+    }
+}
