@@ -48,6 +48,50 @@ namespace MFilesExporter.Tests
             Assert.Contains(records.OfType<ExportMessage>(), m => m.Text == "任務完成。");
         }
 
+        [Theory]
+        [InlineData(SearchType.AllAtOnce)]
+        [InlineData(SearchType.Segmented)]
+        public void Search_ReturnsObjectsInIdOrder(SearchType searchType)
+        {
+            // With segments of 4, the IDs fall in segments 3, 0 and 1; segment 2 is empty.
+            Use(Object(12, Version(1, 1, "C", "2024-01-01")), Object(1, Version(1, 1, "A", "2024-01-01")), Object(5, Version(1, 1, "B", "2024-01-01")));
+            var vault = new VaultInfoFactory(new ServerConnectionFactory()).CreateVaultContext(new ExportParameters(Login(), new VaultItem { Name = "Sample Vault" }));
+
+            var found = SearchService().SearchObjects(vault, new int[0], IStatusMode.User, searchType, 4);
+
+            Assert.Equal(new[] { 1, 5, 12 }, found.Select(o => o.ToObjectVer().Id));
+        }
+
+        [Theory]
+        [InlineData(false, "Invoice 1001,Invoice 1002")]
+        [InlineData(true, "Invoice 1001,Invoice 1002,Invoice 1003")]
+        public async Task Export_LeavesDeletedObjectsOutUnlessAsked(bool deleted, string titles)
+        {
+            Use();
+
+            var (_, records) = await Run(Request(NewFolder(), deleted: deleted));
+
+            Assert.Equal(titles, string.Join(",", records.OfType<ExportItem2>().Select(e => e.Title)));
+        }
+
+        [Theory]
+        [InlineData(ExportVersionMode.Latest, "Doc.txt=three")]
+        [InlineData(ExportVersionMode.All, "Doc_v1.txt=one,Doc_v2.txt=two,Doc_v3.txt=three")]
+        [InlineData(ExportVersionMode.TimeRange, "Doc_v2.txt=two,Doc_v3.txt=three")]
+        public async Task Export_WritesTheVersionsOfTheMode(ExportVersionMode mode, string files)
+        {
+            // The range bounds fall on the days of versions 2 and 3, but before and after their times.
+            Use(Object(1, Version(1, 1, "Doc", "2024-01-04T23:00:00Z", false, File(10, 1, "Doc", "one")),
+                Version(2, 1, "Doc", "2024-01-05T10:00:00Z", false, File(10, 2, "Doc", "two")),
+                Version(3, 1, "Doc", "2024-01-09T15:00:00Z", false, File(10, 3, "Doc", "three"))));
+            var folder = NewFolder();
+            var range = new ExportRange(mode, new DateTime(2024, 1, 5, 18, 0, 0), new DateTime(2024, 1, 9));
+
+            await Run(Request(folder, range: range));
+
+            Assert.Equal(files, string.Join(",", Written(folder)));
+        }
+
         private static async Task<(ExportResult, ExportRecord[])> Run(ExportRequest request, int? max = null)
         {
             var records = new ConcurrentQueue<ExportRecord>();
