@@ -92,6 +92,99 @@ namespace MFilesExporter.Tests
             Assert.Equal(files, string.Join(",", Written(folder)));
         }
 
+        [Fact]
+        public async Task Export_CapsTheFilesOfEachClass()
+        {
+            var path = Use(Object(1, Version(1, 1, "A", "2024-01-01", false, File(10, 1, "A1", "a1"), File(11, 1, "A2", "a2"))),
+                Object(2, Version(1, 1, "B", "2024-01-01", false, File(20, 1, "B", "b"))),
+                Object(3, Version(1, 2, "C", "2024-01-01", false, File(30, 1, "C", "c"))));
+            AddClass(path, 2, "Contract");
+            var folder = NewFolder();
+
+            var (_, records) = await Run(Request(folder), max: 2);
+
+            Assert.Equal(new[] { "A1.txt=a1", "A2.txt=a2", "C.txt=c" }, Written(folder));
+            Assert.Equal(new[] { "10 Success", "11 Success", "20 Ignored", "30 Success" }, records.OfType<ExportFileRecord>().Select(r => r.FileId + " " + r.Result));
+            Assert.Equal("2,1,Invoice,B,,,B,Customer of B", Csv(folder)[3]);
+        }
+
+        [Fact]
+        public async Task Export_ReportsButSkipsObjectsOfUnknownClass()
+        {
+            Use(Object(1, Version(1, 99, "Stray", "2024-01-01", false, File(10, 1, "Stray", "s"))),
+                Object(2, Version(1, 1, "Kept", "2024-01-01", false, File(20, 1, "Kept", "k"))));
+            var folder = NewFolder();
+
+            var (result, records) = await Run(Request(folder));
+
+            Assert.Equal(new[] { "/Stray", "Invoice/Kept" }, records.OfType<ExportItem2>().Select(e => e.Class + "/" + e.Title));
+            Assert.Equal(new[] { "Kept.txt=k" }, Written(folder));
+            Assert.Equal(2, Csv(folder).Length);
+            Assert.Equal((1, 1), (result.ObjectCount, result.FileCount));
+        }
+
+        [Fact]
+        public async Task Export_ReportsAFailedDownloadAndGoesOn()
+        {
+            Use(Object(1, Version(1, 1, "Bad", "2024-01-01", false, File(10, 1, "Bad", "b"))),
+                Object(2, Version(1, 1, "Good", "2024-01-01", false, File(20, 1, "Good", "g"))));
+            var folder = NewFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "Files", "Bad.txt"));
+
+            var (_, records) = await Run(Request(folder));
+
+            Assert.Equal(new[] { "10 Error", "20 Success" }, records.OfType<ExportFileRecord>().Select(r => r.FileId + " " + r.Result));
+            Assert.Equal("g", System.IO.File.ReadAllText(Path.Combine(folder, "Files", "Good.txt")));
+        }
+
+        [Fact]
+        public async Task Export_AlternativeDownloadWritesTheWholeFile()
+        {
+            // More than one block of 1 MiB, with every line numbered so a lost or repeated block shows.
+            var content = string.Concat(Enumerable.Range(0, 150000).Select(i => i.ToString("D9") + "\n"));
+            Use(Object(1, Version(1, 1, "Big", "2024-01-01", false, File(10, 1, "Big", content))));
+            var folder = NewFolder();
+
+            await Run(Request(folder, downloadType: DownloadType.Alternative));
+
+            Assert.True(content == System.IO.File.ReadAllText(Path.Combine(folder, "Files", "Big.txt")), "The file differs from the vault's.");
+        }
+
+        [Fact]
+        public async Task Export_StopsWhenCancelled()
+        {
+            Use(Object(1, Version(1, 1, "A", "2024-01-01", false, File(10, 1, "A", "a"))),
+                Object(2, Version(1, 1, "B", "2024-01-01", false, File(20, 1, "B", "b"))));
+            var folder = NewFolder();
+            var cancel = new CancellationTokenSource();
+
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
+                Exporter(new Settings(null)).Export(Request(folder), r => { if (r is ExportItem2) cancel.Cancel(); }, cancel.Token));
+
+            Assert.Equal(new[] { "A.txt=a" }, Written(folder));
+        }
+
+        [Fact]
+        public async Task Export_PutsFilesInTheTemplateFolders()
+        {
+            Use(Object(1, Version(1, 1, "Doc", "2024-01-01", false, File(10, 1, "Doc", "d"))));
+            var folder = NewFolder();
+
+            await Run(Request(folder, template: "{Class}\\{Customer}"));
+
+            var path = Path.Combine("Invoice", "Customer of Doc");
+            Assert.Equal($"1,1,Invoice,Doc,Doc.txt,{path},Doc,Customer of Doc", Csv(folder)[1]);
+            Assert.Equal(new[] { Path.Combine(path, "Doc.txt") + "=d" }, Written(folder));
+        }
+
+        [Fact]
+        public async Task Export_FailsOnAWrongPassword()
+        {
+            Use();
+
+            await Assert.ThrowsAsync<COMException>(() => Run(Request(NewFolder(), password: "wrong")));
+        }
+
         private static async Task<(ExportResult, ExportRecord[])> Run(ExportRequest request, int? max = null)
         {
             var records = new ConcurrentQueue<ExportRecord>();
