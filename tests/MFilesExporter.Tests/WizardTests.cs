@@ -1,0 +1,185 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MFilesApi.Factories;
+using MFilesApi.Models;
+using MFilesApi.Services;
+using MFilesExporter.Factories;
+using MFilesExporter.Models;
+using MFilesExporter.Services;
+using MFilesExporter.ViewModels;
+using MFilesExporter.ViewModels.Wizard;
+using Serilog;
+using Xunit;
+
+namespace MFilesExporter.Tests
+{
+    public class WizardTests
+    {
+        /// <summary>
+        /// The smallest stand-in for FolderTemplateViewModel, whose constructor needs WPF.
+        /// </summary>
+        private class FolderTemplate : IFolderTemplateViewModel
+        {
+            public string BaseExportFolder { get; set; }
+            public string ExportFolder => BaseExportFolder + "\\" + CustomFolderTemplate;
+            public string CustomFolderTemplate { get; set; } = "{Customer}\\";
+            public ObservableCollection<IPlaceHolderViewModel> PlaceHolderItems { get; } = new ObservableCollection<IPlaceHolderViewModel>();
+        }
+
+        /// <summary>
+        /// The wizard joined as the container joins it. Without a synchronization context the view
+        /// models' Post and Send run at once, so nothing is left queued when a step returns. The
+        /// dialog service gets no window provider: its Window type cannot load under Mono, and no
+        /// dialog is opened here.
+        /// </summary>
+        private static WizardViewModel Wizard(string password = "secret")
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            var connections = new ServerConnectionFactory();
+            var vaults = new VaultService(connections);
+            var paths = new Services.ExportService();
+            var connection = new ConnectionViewModel { AuthenticationMode = AuthenticationMode.MFilesAccount, Username = "admin", Password = password };
+            return new WizardViewModel(connection, new VaultListViewModel(), new VersionExportViewModel(), new ClassListViewModel(),
+                new FileExportViewModel(paths, new DialogService(null), vaults), new FolderTemplate(),
+                new ErrorViewModel(), new ProgressViewModel(new StepIndicatorRenderer(), new ItemFactory()), new ConnectionChecker(connections),
+                vaults, new ObjectClassProvider(new ModelFactory()), new ObjectCountService(TestVault.SearchService()), paths,
+                new VaultInfoFactory(connections), new PlaceHolderFactory());
+        }
+
+        private static async Task NextFails(WizardViewModel wizard, string error)
+        {
+            var step = wizard.CurrentItem;
+            await wizard.Next();
+            Assert.Same(step, wizard.CurrentItem);
+            Assert.True(wizard.ErrorViewModel.HasError && wizard.ErrorViewModel.IsVisible);
+            Assert.Contains(error, wizard.ErrorViewModel.ErrorMessage);
+        }
+
+        [Fact]
+        public async Task Wizard_walks_every_step_and_publishes_the_request()
+        {
+            TestVault.Use();
+            var wizard = Wizard();
+            ExportRequest request = null;
+            wizard.Completed.Subscribe(r => request = r);
+
+            await wizard.Next();
+            Assert.Equal(WizardStep.SelectVault, wizard.CurrentItem.ItemType);
+            Assert.Equal("Sample Vault", wizard.VaultListViewModel.SelectedItem.Name);
+            await wizard.Next();
+            var from = new DateTime(2024, 1, 3);
+            var versions = (VersionExportViewModel)wizard.VersionExportViewModel;
+            (versions.VersionExportMode, versions.From) = (ExportVersionMode.TimeRange, from);
+            await wizard.Next();
+            var invoice = Assert.Single(wizard.ClassListViewModel.Items);
+            Assert.Equal((1, true, 3, 1, 2), (invoice.Id, invoice.IsSelected, invoice.TotalItems, invoice.DeletedItems, invoice.NotDeletedItems));
+            var classes = wizard.ClassListViewModel;
+            (classes.SelectedSearchType, classes.SegmentSize, classes.IsExportDeletedItemsEnabled) = (SearchType.Segmented, 50, true);
+            await wizard.Next();
+            var folder = wizard.FileExportViewModel.Folder;
+            Assert.StartsWith(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "MFilesExporter", "Sample Vault 20"), folder);
+            await wizard.Next();
+            Assert.Equal((WizardStep.ExportFolders, WizardStep.ExportFolders), (wizard.CurrentItem.ItemType, wizard.ProgressViewModel.CurrentItem));
+            Assert.True(wizard.IsFinishVisible && !wizard.IsNextVisible && !wizard.CanNext);
+            Assert.Equal(new[] { "Invoice/Name or title", "Invoice/Customer" },
+                wizard.FolderStructureViewModel.PlaceHolderItems.Select(p => p.Group + "/" + p.Name));
+            wizard.FinishCommand.Execute(null);
+
+            Assert.False(wizard.ErrorViewModel.HasError);
+            var vault = request.GetVaultConnection().Vault;
+            Assert.Equal(("Sample Vault", "{8E1B3B0C-0000-4000-8000-000000000001}"), (vault.Name, vault.GetGuid()));
+            Assert.Equal("admin", request.GetVaultConnection().GetLoginArgs().Username);
+            Assert.Equal(new[] { 1 }, request.GetTargetTypeId());
+            Assert.Equal(Path.Combine(folder, "metadata.csv"), request.GetMetadataFilePath());
+            Assert.Equal(Path.Combine(folder, "Files"), request.GetOutputFolder());
+            Assert.Equal(request.GetOutputFolder(), wizard.FolderStructureViewModel.BaseExportFolder);
+            Assert.Equal(new ExportRange(ExportVersionMode.TimeRange, from, null), request.GetVersionSettings());
+            Assert.Equal((SearchType.Segmented, 50, IStatusMode.All), (request.GetTargetType(), request.SegmentSize, request.GetTargetMode()));
+            Assert.Equal("{Customer}\\", request.GetConditionPropertyList());
+        }
+
+        [Fact]
+        public async Task Next_stays_on_a_step_with_bad_input_and_shows_why()
+        {
+            TestVault.Use();
+            var wizard = Wizard("wrong");
+            await NextFails(wizard, "Login failed for the user 'admin'");
+            ((ErrorViewModel)wizard.ErrorViewModel).ConfirmCommand.Execute(null);
+            Assert.False(wizard.ErrorViewModel.IsVisible);
+            ((ConnectionViewModel)wizard.ConnectionViewModel).Password = "secret";
+            await wizard.Next();
+            Assert.False(wizard.ErrorViewModel.HasError);
+
+            var vault = wizard.VaultListViewModel.SelectedItem;
+            wizard.VaultListViewModel.SelectedItem = null;
+            await NextFails(wizard, "Please select a vault from the list.");
+            wizard.VaultListViewModel.SelectedItem = vault;
+            await wizard.Next();
+            await wizard.Next();
+
+            var classes = (ClassListViewModel)wizard.ClassListViewModel;
+            classes.DeselectAllCommand.Execute(null);
+            await NextFails(wizard, "Please select at least one class type.");
+            classes.SelectAllCommand.Execute(null);
+            (classes.SelectedSearchType, classes.SegmentSize) = (SearchType.Segmented, 0);
+            await NextFails(wizard, "Segment size should be at least 1.");
+            classes.SegmentSize = 1;
+            await wizard.Next();
+            Assert.Equal(WizardStep.FileExport, wizard.CurrentItem.ItemType);
+        }
+
+        [Fact]
+        public async Task Back_is_refused_on_the_first_step_and_while_a_step_loads()
+        {
+            TestVault.Use();
+            var wizard = Wizard();
+            wizard.Back();
+            Assert.Equal(WizardStep.Connection, wizard.CurrentItem.ItemType);
+            Assert.False(wizard.CanBack);
+            await wizard.Next();
+            await wizard.Next();
+
+            wizard.IsLoading = true;
+            wizard.Back();
+            await wizard.Next();
+            Assert.Equal(WizardStep.SelectVersions, wizard.CurrentItem.ItemType);
+            wizard.IsLoading = false;
+            wizard.Back();
+            Assert.Equal((WizardStep.SelectVault, WizardStep.SelectVault), (wizard.CurrentItem.ItemType, wizard.ProgressViewModel.CurrentItem));
+        }
+
+        [Fact]
+        public void Class_total_follows_selection_and_the_deleted_items_switch()
+        {
+            var a = new ClassListItemViewModel { NotDeletedItems = 8, DeletedItems = 2, TotalItems = 10, IsSelected = true };
+            var b = new ClassListItemViewModel { NotDeletedItems = 5, TotalItems = 5, IsSelected = true };
+            var list = new ClassListViewModel { Items = new IClassListItemViewModel[] { a, b } };
+            Assert.Equal(13, list.TotalExportItemCount);
+            list.IsExportDeletedItemsEnabled = true;
+            Assert.Equal(15, list.TotalExportItemCount);
+            b.IsSelected = false;
+            Assert.Equal(10, list.TotalExportItemCount);
+            list.IsExportDeletedItemsEnabled = false;
+            Assert.Equal(8, list.TotalExportItemCount);
+            list.DeselectAll();
+            Assert.Equal(0, list.TotalExportItemCount);
+        }
+
+        [Fact]
+        public void Port_follows_the_connection_mode()
+        {
+            var connection = new ConnectionViewModel();
+            Assert.Equal(2266, connection.Port);
+            foreach (var (mode, port) in new[] { (ConnectionMode.Https, 443), (ConnectionMode.GRPC, 7767), (ConnectionMode.RPC, 2266) })
+            {
+                connection.Port = 1;
+                connection.ConnectionMode = mode;
+                Assert.Equal(port, connection.GetConnectionDetails().Port);
+            }
+        }
+    }
+}
