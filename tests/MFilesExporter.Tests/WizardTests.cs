@@ -50,6 +50,33 @@ namespace MFilesExporter.Tests
                 new VaultInfoFactory(connections), new PlaceHolderFactory());
         }
 
+        /// <summary>
+        /// The main window's view models over the real export engine, and the wizard filled in as
+        /// its steps leave it: the sample vault, its class and the given export folder.
+        /// </summary>
+        private static (WizardViewModel wizard, ExportViewModel export, MainViewModel main, ConfirmationGate errors) Screens(string folder)
+        {
+            var wizard = Wizard();
+            wizard.VaultListViewModel.Items = new IVaultListItemViewModel[] { new VaultListItemViewModel { Name = "Sample Vault" } };
+            wizard.ClassListViewModel.Items = new IClassListItemViewModel[] { new ClassListItemViewModel { Id = 1, IsSelected = true } };
+            wizard.FileExportViewModel.Folder = folder;
+            var export = new ExportViewModel(new FileSizeFormatter());
+            var errors = new ConfirmationGate();
+            var main = new MainViewModel(wizard, export, TestVault.Exporter(),
+                new ExportWizardLauncher(new ErrorReporter(new LoggerConfiguration().CreateLogger(), errors)),
+                new ApplicationEnviroment(new VersionInfo(), new SystemClock()));
+            return (wizard, export, main, errors);
+        }
+
+        private static async Task Until(Func<bool> done)
+        {
+            for (var i = 0; i < 200 && !done(); i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.True(done());
+        }
+
         private static async Task NextFails(WizardViewModel wizard, string error)
         {
             var step = wizard.CurrentItem;
@@ -100,6 +127,31 @@ namespace MFilesExporter.Tests
             Assert.Equal(new ExportRange(ExportVersionMode.TimeRange, from, null), request.GetVersionSettings());
             Assert.Equal((SearchType.Segmented, 50, IStatusMode.All), (request.GetTargetType(), request.SegmentSize, request.GetTargetMode()));
             Assert.Equal("{Customer}\\", request.GetConditionPropertyList());
+        }
+
+        [Fact]
+        public async Task Launcher_shows_the_export_screen_for_each_request_and_returns_to_the_wizard()
+        {
+            TestVault.Use();
+            var (wizard, export, main, errors) = Screens(TestVault.NewFolder());
+            Assert.True(main.IsWizardVisible && !main.IsExportVisible);
+
+            for (var run = 0; run < 2; run++)
+            {
+                wizard.FinishCommand.Execute(null);
+                Assert.True(!main.IsWizardVisible && main.IsExportVisible);
+                await Until(() => export.IsExportCompleted);
+
+                Assert.Equal(new[] { "1 Invoice 1001 Invoice 1001.pdf Success", "2 Invoice 1002  CsvOnly" },
+                    export.Items.Select(i => $"{i.Number} {i.Name} {i.ExportedFile} {i.Result}"));
+                Assert.Equal((2, 1, 2), (export.ObjectCount, export.FileCount, export.EntryCount));
+                Assert.Equal("19 Bytes", export.FileSizeSum);
+                Assert.Equal((false, "Export completed."), (export.IsExportCancelled, export.Status));
+                Assert.Null(errors.CurrentRequest());
+
+                export.CompleteCommand.Execute(null);
+                Assert.True(main.IsWizardVisible && !main.IsExportVisible);
+            }
         }
 
         [Fact]

@@ -366,8 +366,7 @@ namespace MFilesExporter.ViewModels
         public void StartExport(ExportRequest parameters)
         {
             // Everything is reset before the timer starts, so a reused view model does not carry
-            // counts or time from an earlier run. Items, fileSizeSumBytes and FileSizeSum are not
-            // reset here, so they keep growing across runs.
+            // rows, counts, sizes or time from an earlier run.
             this.IsExportCompleted = false;
             this.IsExportCancelled = false;
             this.Duration = TimeSpan.Zero;
@@ -375,6 +374,9 @@ namespace MFilesExporter.ViewModels
             this.ObjectCount = 0;
             this.FileCount = 0;
             this.EntryCount = 0;
+            this.Items.Clear();
+            this.fileSizeSumBytes = 0;
+            this.FileSizeSum = null;
             this.parameters = parameters;
             this.StartTimerUpdate();
         }
