@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -31,6 +32,11 @@ namespace MFilesExporter.Tests
         }
 
         /// <summary>
+        /// The export screen's status texts in the order they were shown.
+        /// </summary>
+        private readonly List<string> statuses = new List<string>();
+
+        /// <summary>
         /// The wizard joined as the container joins it. Without a synchronization context the view
         /// models' Post and Send run at once, so nothing is left queued when a step returns. The
         /// dialog service gets no window provider: its Window type cannot load under Mono, and no
@@ -54,13 +60,14 @@ namespace MFilesExporter.Tests
         /// The main window's view models over the real export engine, and the wizard filled in as
         /// its steps leave it: the sample vault, its class and the given export folder.
         /// </summary>
-        private static (WizardViewModel wizard, ExportViewModel export, MainViewModel main, ConfirmationGate errors) Screens(string folder)
+        private (WizardViewModel wizard, ExportViewModel export, MainViewModel main, ConfirmationGate errors) Screens(string folder)
         {
             var wizard = Wizard();
             wizard.VaultListViewModel.Items = new IVaultListItemViewModel[] { new VaultListItemViewModel { Name = "Sample Vault" } };
             wizard.ClassListViewModel.Items = new IClassListItemViewModel[] { new ClassListItemViewModel { Id = 1, IsSelected = true } };
             wizard.FileExportViewModel.Folder = folder;
             var export = new ExportViewModel(new FileSizeFormatter());
+            export.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(export.Status)) statuses.Add(export.Status); };
             var errors = new ConfirmationGate();
             var main = new MainViewModel(wizard, export, TestVault.Exporter(),
                 new ExportWizardLauncher(new ErrorReporter(new LoggerConfiguration().CreateLogger(), errors)),
@@ -146,12 +153,36 @@ namespace MFilesExporter.Tests
                     export.Items.Select(i => $"{i.Number} {i.Name} {i.ExportedFile} {i.Result}"));
                 Assert.Equal((2, 1, 2), (export.ObjectCount, export.FileCount, export.EntryCount));
                 Assert.Equal("19 Bytes", export.FileSizeSum);
-                Assert.Equal((false, "Export completed."), (export.IsExportCancelled, export.Status));
+                Assert.False(export.IsExportCancelled);
+                Assert.Equal("Export completed.", statuses.Last());
+                Assert.DoesNotContain("Cancelling...", statuses);
                 Assert.Null(errors.CurrentRequest());
 
                 export.CompleteCommand.Execute(null);
                 Assert.True(main.IsWizardVisible && !main.IsExportVisible);
             }
+        }
+
+        [Fact]
+        public async Task Cancel_stops_the_export_and_still_finishes_the_screen()
+        {
+            TestVault.Use();
+            var (wizard, export, _, errors) = Screens(TestVault.NewFolder());
+            export.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(export.ObjectCount) && export.ObjectCount == 1)
+                {
+                    export.CancelCommand.Execute(null);
+                }
+            };
+
+            wizard.FinishCommand.Execute(null);
+            await Until(() => export.IsExportCompleted);
+
+            Assert.True(export.IsExportCancelled);
+            Assert.Equal(new[] { "Cancelling...", "Export cancelled." }, statuses);
+            Assert.Equal((1, 1), (export.ObjectCount, export.EntryCount));
+            Assert.Null(errors.CurrentRequest());
         }
 
         [Fact]

@@ -122,16 +122,15 @@ namespace MFilesExporter.ViewModels
         /// </summary>
         private void UpdateStatus()
         {
-            // Completed takes priority over cancelled, so a finished export never shows the cancel
-            // text. While neither flag is set, the status shows the cancelling text. StartExport
-            // clears both flags, but this only runs on a real change, so a fresh view model keeps
-            // a null Status until a flag first changes.
+            // A finished export shows whether it was cancelled; a cancelled one that has not
+            // finished yet shows the cancelling text, and a running one no status, as a fresh
+            // view model does.
             this.Status 
                 = this.IsExportCompleted
-                ? Resources.Strings.ExportPage_CompleteText
+                ? (this.IsExportCancelled ? Resources.Strings.ExportPage_CancelText : Resources.Strings.ExportPage_CompleteText)
                 : this.IsExportCancelled
-                ? Resources.Strings.ExportPage_CancelText
-                : Resources.Strings.ExportPage_CancellingText;
+                ? Resources.Strings.ExportPage_CancellingText
+                : null;
         }
 
         /// <summary>
