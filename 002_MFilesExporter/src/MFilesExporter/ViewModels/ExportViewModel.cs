@@ -122,16 +122,15 @@ namespace MFilesExporter.ViewModels
         /// </summary>
         private void UpdateStatus()
         {
-            // Completed takes priority over cancelled, so a finished export never shows the cancel
-            // text. While neither flag is set, the status shows the cancelling text. StartExport
-            // clears both flags, but this only runs on a real change, so a fresh view model keeps
-            // a null Status until a flag first changes.
+            // A finished export shows whether it was cancelled; a cancelled one that has not
+            // finished yet shows the cancelling text, and a running one no status, as a fresh
+            // view model does.
             this.Status 
                 = this.IsExportCompleted
-                ? Resources.Strings.ExportPage_CompleteText
+                ? (this.IsExportCancelled ? Resources.Strings.ExportPage_CancelText : Resources.Strings.ExportPage_CompleteText)
                 : this.IsExportCancelled
-                ? Resources.Strings.ExportPage_CancelText
-                : Resources.Strings.ExportPage_CancellingText;
+                ? Resources.Strings.ExportPage_CancellingText
+                : null;
         }
 
         /// <summary>
@@ -366,8 +365,7 @@ namespace MFilesExporter.ViewModels
         public void StartExport(ExportRequest parameters)
         {
             // Everything is reset before the timer starts, so a reused view model does not carry
-            // counts or time from an earlier run. Items, fileSizeSumBytes and FileSizeSum are not
-            // reset here, so they keep growing across runs.
+            // rows, counts, sizes or time from an earlier run.
             this.IsExportCompleted = false;
             this.IsExportCancelled = false;
             this.Duration = TimeSpan.Zero;
@@ -375,6 +373,9 @@ namespace MFilesExporter.ViewModels
             this.ObjectCount = 0;
             this.FileCount = 0;
             this.EntryCount = 0;
+            this.Items.Clear();
+            this.fileSizeSumBytes = 0;
+            this.FileSizeSum = null;
             this.parameters = parameters;
             this.StartTimerUpdate();
         }
