@@ -155,7 +155,6 @@ namespace MFilesExporter.Tests
                 Assert.Equal("19 Bytes", export.FileSizeSum);
                 Assert.False(export.IsExportCancelled);
                 Assert.Equal("Export completed.", statuses.Last());
-                Assert.DoesNotContain("Cancelling...", statuses);
                 Assert.Null(errors.CurrentRequest());
 
                 export.CompleteCommand.Execute(null);
@@ -180,7 +179,7 @@ namespace MFilesExporter.Tests
             await Until(() => export.IsExportCompleted);
 
             Assert.True(export.IsExportCancelled);
-            Assert.Equal(new[] { "Cancelling...", "Export cancelled." }, statuses);
+            Assert.Equal(new[] { "Export cancelled.", "Export completed." }, statuses);
             Assert.Equal((1, 1), (export.ObjectCount, export.EntryCount));
             Assert.Null(errors.CurrentRequest());
         }

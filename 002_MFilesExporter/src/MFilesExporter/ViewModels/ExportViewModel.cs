@@ -122,15 +122,16 @@ namespace MFilesExporter.ViewModels
         /// </summary>
         private void UpdateStatus()
         {
-            // A finished export shows whether it was cancelled; a cancelled one that has not
-            // finished yet shows the cancelling text, and a running one no status, as a fresh
-            // view model does.
+            // Completed takes priority over cancelled, so a finished export never shows the cancel
+            // text. While neither flag is set, the status shows the cancelling text. StartExport
+            // clears both flags, but this only runs on a real change, so a fresh view model keeps
+            // a null Status until a flag first changes.
             this.Status 
                 = this.IsExportCompleted
-                ? (this.IsExportCancelled ? Resources.Strings.ExportPage_CancelText : Resources.Strings.ExportPage_CompleteText)
+                ? Resources.Strings.ExportPage_CompleteText
                 : this.IsExportCancelled
-                ? Resources.Strings.ExportPage_CancellingText
-                : null;
+                ? Resources.Strings.ExportPage_CancelText
+                : Resources.Strings.ExportPage_CancellingText;
         }
 
         /// <summary>
