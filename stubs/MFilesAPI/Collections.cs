@@ -5,13 +5,13 @@ using System.Collections.Generic;
 
 namespace MFilesAPI
 {
-    public class VaultsOnServer : IEnumerable
+    public abstract class ReadOnlyItems<T> : IEnumerable
     {
-        private readonly List<VaultOnServer> items;
+        private readonly List<T> items;
 
-        internal VaultsOnServer(IEnumerable<VaultOnServer> items)
+        internal ReadOnlyItems(IEnumerable<T> items)
         {
-            this.items = new List<VaultOnServer>(items);
+            this.items = new List<T>(items);
         }
 
         public int Count
@@ -25,143 +25,59 @@ namespace MFilesAPI
         }
     }
 
-    public class ObjectVersions : IEnumerable
+    public class VaultsOnServer : ReadOnlyItems<VaultOnServer>
     {
-        private readonly List<ObjectVersion> items;
-
-        internal ObjectVersions(IEnumerable<ObjectVersion> items)
+        internal VaultsOnServer(IEnumerable<VaultOnServer> items) : base(items)
         {
-            this.items = new List<ObjectVersion>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class ObjectSearchResults : IEnumerable
+    public class ObjectVersions : ReadOnlyItems<ObjectVersion>
     {
-        private readonly List<ObjectVersion> items;
-
-        internal ObjectSearchResults(IEnumerable<ObjectVersion> items)
+        internal ObjectVersions(IEnumerable<ObjectVersion> items) : base(items)
         {
-            this.items = new List<ObjectVersion>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class ObjectFiles : IEnumerable
+    public class ObjectSearchResults : ReadOnlyItems<ObjectVersion>
     {
-        private readonly List<ObjectFile> items;
-
-        internal ObjectFiles(IEnumerable<ObjectFile> items)
+        internal ObjectSearchResults(IEnumerable<ObjectVersion> items) : base(items)
         {
-            this.items = new List<ObjectFile>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class ObjectClasses : IEnumerable
+    public class ObjectFiles : ReadOnlyItems<ObjectFile>
     {
-        private readonly List<ObjectClass> items;
-
-        internal ObjectClasses(IEnumerable<ObjectClass> items)
+        internal ObjectFiles(IEnumerable<ObjectFile> items) : base(items)
         {
-            this.items = new List<ObjectClass>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class AssociatedPropertyDefs : IEnumerable
+    public class ObjectClasses : ReadOnlyItems<ObjectClass>
     {
-        private readonly List<AssociatedPropertyDef> items;
-
-        internal AssociatedPropertyDefs(IEnumerable<AssociatedPropertyDef> items)
+        internal ObjectClasses(IEnumerable<ObjectClass> items) : base(items)
         {
-            this.items = new List<AssociatedPropertyDef>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class PropertyDefs : IEnumerable
+    public class AssociatedPropertyDefs : ReadOnlyItems<AssociatedPropertyDef>
     {
-        private readonly List<PropertyDef> items;
-
-        internal PropertyDefs(IEnumerable<PropertyDef> items)
+        internal AssociatedPropertyDefs(IEnumerable<AssociatedPropertyDef> items) : base(items)
         {
-            this.items = new List<PropertyDef>(items);
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class PropertyValues : IEnumerable
+    public class PropertyDefs : ReadOnlyItems<PropertyDef>
     {
-        private readonly List<PropertyValue> items;
-
-        internal PropertyValues(IEnumerable<PropertyValue> items)
+        internal PropertyDefs(IEnumerable<PropertyDef> items) : base(items)
         {
-            this.items = new List<PropertyValue>(items);
         }
+    }
 
-        public int Count
+    public class PropertyValues : ReadOnlyItems<PropertyValue>
+    {
+        internal PropertyValues(IEnumerable<PropertyValue> items) : base(items)
         {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 }
