@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using MFilesExporter.Factories;
+using MFilesExporter.Models;
+using MFilesExporter.Repositories;
+using MFilesExporter.Services;
+using MFilesExporter.ViewModels;
+using Newtonsoft.Json;
+using Serilog;
+using Xunit;
+
+namespace MFilesExporter.Tests
+{
+    public class LicenseTests
+    {
+        private const string Key = "AAAAAAAA-BBBBBBBB-CCCCCCCC-DDDDDDDD";
+        private const string Email = "anna@example.com";
+        private static readonly string Licence = SignedLicence();
+        private readonly string dataHome = TestVault.NewFolder();
+
+        /// <summary>
+        /// The holder as the container builds it. Mono takes LocalApplicationData from
+        /// XDG_DATA_HOME, so the key is stored in this test's own folder; with no synchronization
+        /// context the view models apply posted changes at once.
+        /// </summary>
+        private LicenseViewModel2 Holder()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            SynchronizationContext.SetSynchronizationContext(null);
+            return new LicenseViewModel2(new ApplicationEnviroment(new VersionInfo(), new SystemClock()), new LocalFileRepository(),
+                new LicenseResponseMapper(new SignatureVerifier()), new LoggerConfiguration().CreateLogger());
+        }
+
+        private static LicenseViewModel View(ILicensePresenter holder, string portal = null)
+        {
+            var urls = new UrlBuilder(new SettingsDouble("LicensePortalUrl", portal));
+            return new LicenseViewModel(new LicenseService(urls), holder, urls);
+        }
+
+        /// <summary>
+        /// A licence as the portal sends it, but signed with a fresh key of the test's own, so the
+        /// program's public key does not verify it.
+        /// </summary>
+        private static string SignedLicence()
+        {
+            var licence = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(
+                new DownloadLicenseModel { Email = Email, LicenseKey = Key, ExpirationDate = new DateTime(2030, 1, 1) }));
+            using var rsa = new RSACryptoServiceProvider(2048);
+            var signature = rsa.SignData(licence, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            return JsonConvert.SerializeObject(new LicenseResponseModel { License = licence, Signature = signature });
+        }
+
+        [Fact]
+        public void PastedLicenceIsAppliedStoredAndShownAsNotVerified()
+        {
+            var holder = Holder();
+            var title = new TitleLicenseViewModel(holder);
+            var view = View(holder);
+            title.ShowLicenseCommand.Execute(null);
+            view.License = Licence;
+            view.OkCommand.Execute(null);
+            Assert.Equal(Email + " - License is not verified.", title.Text);
+            Assert.Equal(ValidationResult.Unknown, holder.LicenseModel.State);
+            Assert.False(view.IsVisible);
+            Assert.Equal(Licence, File.ReadAllText(Path.Combine(dataHome, "MFilesExporter", "application.log")));
+        }
+
+        [Fact]
+        public void MalformedLicenceTextGivesTheUnknownLicence()
+        {
+            var view = View(Holder());
+            view.License = Licence;
+            view.License = "{ not json";
+            Assert.Equal("Unknown", view.Name);
+            Assert.Equal(ValidationResult.Unknown, view.State);
+            Assert.Null(view.ValidUntil);
+            Assert.Equal(Key, view.LicenseKey);
+        }
+
+        [Fact]
+        public void OnlyAWellFormedKeyEnablesDownload()
+        {
+            var view = View(Holder());
+            view.LicenseKey = Key;
+            Assert.True(view.DownloadLicenseCommand.CanExecute(null));
+            foreach (var key in new[] { Key.Substring(1), Key + "D", "AAAAAAAAA-BBBBBBB-CCCCCCCC-DDDDDDDD",
+                "AAAAAAAA-BBBBBBBBB-CCCCCCC-DDDDDDDD", "AAAAAAAA-BBBBBBBB-CCCCCCCCC-DDDDDDD" })
+            {
+                view.LicenseKey = key;
+                Assert.False(view.DownloadLicenseCommand.CanExecute(null), key);
+            }
+        }
+
+        [Fact]
+        public void FailedDownloadReplacesTheLicenceTextAndEnablesDownloadAgain()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var view = View(Holder(), $"http://localhost:{port}/license");
+            view.License = Licence;
+            view.DownloadLicenseCommand.Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => !view.IsDownloadingLicense, 10000));
+            Assert.Equal("null", view.License);
+            Assert.Equal("Unknown", view.Name);
+            Assert.True(view.DownloadLicenseCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void StoredLicenceIsReadBackAtStart()
+        {
+            Holder().ApplyLicense(Licence);
+            var model = Holder().LicenseModel;
+            Assert.Equal(Email, model.Name);
+            Assert.Equal(Licence, model.License);
+        }
+
+        [Fact]
+        public void ShowLicenseFillsTheViewFromTheHolderAndCancelHidesIt()
+        {
+            var holder = Holder();
+            holder.ApplyLicense(Licence);
+            var view = View(holder);
+            new TitleLicenseViewModel(holder).ShowLicenseCommand.Execute(null);
+            Assert.True(view.IsVisible);
+            Assert.Equal(Email, view.Name);
+            Assert.Equal(Key, view.LicenseKey);
+            Assert.Equal(new DateTime(2030, 1, 1), view.ValidUntil);
+            view.CancelCommand.Execute(null);
+            Assert.False(view.IsVisible);
+        }
+    }
+}
