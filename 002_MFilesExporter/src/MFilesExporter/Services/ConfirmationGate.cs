@@ -42,10 +42,12 @@ namespace MFilesExporter.Services
             if (_taskCompletionSource != null)
             {
                 // Clearing the source and publishing null tells views that no request is pending;
-                // Respond with none pending is ignored.
-                _taskCompletionSource.TrySetResult(isConfirm);
+                // Respond with none pending is ignored. Both come before the answer, whose
+                // continuations may publish a waiting request at once.
+                var taskCompletionSource = _taskCompletionSource;
                 _taskCompletionSource = null;
                 _requestedConfirmation.OnNext(null);
+                taskCompletionSource.TrySetResult(isConfirm);
             }
         }
     }
