@@ -15,7 +15,7 @@ namespace MFilesAPI
 
         public int Type { get; private set; }
 
-        public void SetIDs(int ObjType, int ID)
+        internal void SetIDs(int ObjType, int ID)
         {
             Type = ObjType;
             this.ID = ID;
@@ -56,7 +56,6 @@ namespace MFilesAPI
             ObjVer.SetIDs(obj.Type, obj.Id, version.Version);
             Class = version.Class;
             Title = version.Title ?? "";
-            Deleted = version.Deleted;
             LastModifiedUtc = version.Modified;
             Files = new ObjectFiles(version.Files.Select(f => new ObjectFile(f)));
         }
@@ -67,7 +66,6 @@ namespace MFilesAPI
 
         public string Title { get; }
 
-        public bool Deleted { get; }
 
         public DateTime LastModifiedUtc { get; }
 

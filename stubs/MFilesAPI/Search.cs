@@ -1,24 +1,18 @@
 // Stand-in for the vault server's client API (MFilesAPI): search conditions, expressions, typed
 // values and lookups, and how a condition is evaluated on an object's latest version.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace MFilesAPI
 {
-    public class SearchConditions : IEnumerable
+    public class SearchConditions
     {
         private readonly List<SearchCondition> items = new List<SearchCondition>();
 
         internal SearchConditions()
         {
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
         }
 
         /// <summary>
@@ -36,11 +30,6 @@ namespace MFilesAPI
                 return;
             }
             items.Insert(Math.Max(0, Math.Min(Index, items.Count)), Item);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
 
         internal bool Matches(ObjectData obj, VersionData version)
@@ -202,9 +191,9 @@ namespace MFilesAPI
         {
         }
 
-        public MFDataType DataType { get; private set; }
+        internal MFDataType DataType { get; private set; }
 
-        public object Value { get; private set; }
+        internal object Value { get; private set; }
 
         public string DisplayValue
         {
