@@ -21,6 +21,14 @@ namespace MFilesApi.Factories
             var name = context == IDownloadContext.SpecificVersion
                 ? $"{Path.GetFileNameWithoutExtension(file.FileName)}_v{objectVersion.ToObjectVer().Version}{Path.GetExtension(file.FileName)}"
                 : file.FileName;
+            return ReplaceInvalidCharacters(name);
+        }
+
+        /// <summary>
+        /// Each character a file name may not hold becomes "_".
+        /// </summary>
+        public static string ReplaceInvalidCharacters(string name)
+        {
             return new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
         }
     }

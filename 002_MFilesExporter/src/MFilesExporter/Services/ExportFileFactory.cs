@@ -61,7 +61,7 @@ namespace MFilesExporter.Services
         {
             var levels = template.Split(new[] { '\\', '/' }, System.StringSplitOptions.RemoveEmptyEntries)
                 .Select(level => Regex.Replace(level, @"\{([^{}]*)\}", m => row.GetValueOrDefault(m.Groups[1].Value, string.Empty)))
-                .Select(level => new string(level.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray()))
+                .Select(FileNameFactory.ReplaceInvalidCharacters)
                 .ToArray();
             return levels.Length == 0 ? string.Empty : Path.Combine(levels);
         }

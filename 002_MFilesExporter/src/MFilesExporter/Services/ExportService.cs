@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
+using MFilesApi.Factories;
 using MFilesApi.Models;
 using MFilesApi.Services;
 using MFilesExporter.Models;
@@ -28,8 +28,8 @@ namespace MFilesExporter.Services
         /// </summary>
         public string GetUniqueSubfolder(string vault, string timestamp)
         {
-            var name = new string($"{vault} {timestamp}".Trim().Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), AppInfo.ProductName, name);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), AppInfo.ProductName,
+                FileNameFactory.ReplaceInvalidCharacters($"{vault} {timestamp}".Trim()));
         }
 
         public ExportRequest Create(ExportParameters vaultConnection, int[] classIds, string metadataFilePath, bool isExportFilesChecked,
