@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -39,7 +40,7 @@ namespace MFilesExporter.Tests
         private static LicenseViewModel View(ILicensePresenter holder, string portal = null)
         {
             var urls = new UrlBuilder(new SettingsDouble("LicensePortalUrl", portal));
-            return new LicenseViewModel(new LicenseService(urls), holder, urls);
+            return new LicenseViewModel(new LicenseService(urls), holder, urls, new VersionInfo());
         }
 
         /// <summary>
@@ -105,8 +106,11 @@ namespace MFilesExporter.Tests
             listener.Stop();
             var view = View(Holder(), $"http://localhost:{port}/license");
             view.License = Licence;
+            var enabled = new List<bool>();
+            view.DownloadLicenseCommand.CanExecuteChanged += (_, _) => enabled.Add(view.DownloadLicenseCommand.CanExecute(null));
             view.DownloadLicenseCommand.Execute(null);
-            Assert.True(SpinWait.SpinUntil(() => !view.IsDownloadingLicense, 10000));
+            Assert.True(SpinWait.SpinUntil(() => enabled.Count == 2, 10000));
+            Assert.Equal(new[] { false, true }, enabled);
             Assert.Equal("null", view.License);
             Assert.Equal("Unknown", view.Name);
             Assert.True(view.DownloadLicenseCommand.CanExecute(null));
@@ -132,6 +136,7 @@ namespace MFilesExporter.Tests
             Assert.Equal(Email, view.Name);
             Assert.Equal(Key, view.LicenseKey);
             Assert.Equal(new DateTime(2030, 1, 1), view.ValidUntil);
+            Assert.Equal(("1.0.0", BuildDate.BuildTimestamp.BuildDate.Date), (view.CurrentVersion, view.ReleaseDate));
             view.CancelCommand.Execute(null);
             Assert.False(view.IsVisible);
         }

@@ -76,9 +76,14 @@ namespace MFilesExporter.Tests
             // with no release at all stands for one with nothing newer.
             File.WriteAllText(Path.Combine(feed, "RELEASES"), release == null ? "" : $"0123456789abcdef0123456789abcdef01234567 MFilesExporter-{release}-full.nupkg 1024\n");
             var title = new TitleViewModel(new AppUpdater(new SettingsDouble("UpdateFeed", feed)));
+            var (check, update) = (new List<bool>(), new List<bool>());
+            title.CheckCommand().CanExecuteChanged += (_, _) => check.Add(title.CheckCommand().CanExecute(null));
+            title.UpdateCommand.CanExecuteChanged += (_, _) => update.Add(title.UpdateCommand.CanExecute(null));
             await title.CheckForUpdatesAsync();
             Assert.Equal(shown, title.NewVersion);
             Assert.Equal(shown != null, title.IsUpdateVisible);
+            Assert.Equal(new[] { false, true }, check);
+            Assert.Equal(shown == null ? new bool[0] : new[] { true }, update);
         }
 
         [Fact]

@@ -222,7 +222,13 @@ namespace MFilesExporter.Tests
             wizard.Back();
             Assert.Equal(WizardStep.Connection, wizard.CurrentItem.ItemType);
             Assert.False(wizard.CanBack);
+            // The buttons are told when a step starts and ends loading, not on the next click.
+            var (next, back) = (new List<bool>(), new List<bool>());
+            wizard.NextCommand.CanExecuteChanged += (_, _) => next.Add(wizard.NextCommand.CanExecute(null));
+            wizard.BackCommand.CanExecuteChanged += (_, _) => back.Add(wizard.BackCommand.CanExecute(null));
             await wizard.Next();
+            Assert.Equal(new[] { false, true }, next);
+            Assert.Equal(new[] { true }, back);
             await wizard.Next();
 
             wizard.IsLoading = true;

@@ -302,8 +302,11 @@ namespace MFilesExporter.ViewModels
         /// <param name="licenseService">The license service.</param>
         /// <param name="licenseDialog">The service that holds the license of the application.</param>
         /// <param name="urlFactory">The builder of the web page addresses.</param>
-        public LicenseViewModel(ILicenseService licenseService, LicenseService licenseDialog, IUrlBuilder urlFactory)
+        /// <param name="versionInfo">The program's version and build date.</param>
+        public LicenseViewModel(ILicenseService licenseService, LicenseService licenseDialog, IUrlBuilder urlFactory, IVersionInfo versionInfo)
         {
+            this.CurrentVersion = versionInfo.Version();
+            this.ReleaseDate = versionInfo.GetBuildDate();
             // The handlers hold references to this view model and to the license service.
             // Subscribing to licenseDialog.PropertyChanged ties this view model's lifetime to that
             // service.
@@ -312,7 +315,7 @@ namespace MFilesExporter.ViewModels
             this.cancelCommand = new RelayCommand(handlers.CancelCommandHandler, _ => true);
             this.viewLicenseCommand = new RelayCommand(handlers.OpenPurchasePage, _ => true);
             this.openLicensePageCommand = new RelayCommand(handlers.OpenSupportPage, _ => true);
-            this.downloadLicenseCommand = new RelayCommand(handlers.DownloadLicense, _ => this.CanDownloadLicense);
+            this.downloadLicenseCommand = new AsyncDelegateCommand(handlers.DownloadLicense, this, nameof(this.CanDownloadLicense));
             this.licenseService = licenseService;
             // Self-subscription drives the dependent properties: a key edit feeds the format
             // check, which feeds CanDownloadLicense. Setting License rebuilds the whole model.

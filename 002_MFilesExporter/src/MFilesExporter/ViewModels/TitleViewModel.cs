@@ -110,10 +110,10 @@ namespace MFilesExporter.ViewModels
             this.updateService = updateService;
             // Command availability follows CanCheckForUpdates, which stays false while a check
             // runs, preventing overlapping checks.
-            this.checkForUpdatesCommand = new RelayCommand(async _ => await CheckForUpdatesAsync(), _ => this.CanCheckForUpdates);
+            this.checkForUpdatesCommand = new AsyncDelegateCommand(async _ => await CheckForUpdatesAsync(), this, nameof(CanCheckForUpdates));
             // The update command is enabled only while IsUpdateVisible is true, that is, while a
             // new version is known.
-            this.updateCommand = new RelayCommand(_ => this.ApplyUpdate(NewVersion), _ => this.IsUpdateVisible);
+            this.updateCommand = new AsyncDelegateCommand(_ => this.ApplyUpdate(NewVersion), this, nameof(this.IsUpdateVisible));
             this.CanCheckForUpdates = true;
             this.updateService.PropertyChanged += this.OnSquirrelPropertyChanged;
             // Subscribes to its own notifications so IsUpdateVisible is derived from NewVersion in

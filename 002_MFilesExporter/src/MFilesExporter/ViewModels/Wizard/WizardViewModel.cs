@@ -73,8 +73,8 @@ namespace MFilesExporter.ViewModels.Wizard
             completedSubject = new Subject<ExportRequest>();
             steps = ((WizardStep[])Enum.GetValues(typeof(WizardStep)))
                 .Select(step => (IWizardItemViewModel)new WizardItemViewModel { ItemType = step }).ToArray();
-            nextCommand = new RelayCommand(async _ => await Next(), _ => CanNext);
-            backCommand = new RelayCommand(_ => Back(), _ => CanBack);
+            nextCommand = new AsyncDelegateCommand(async _ => await Next(), this, nameof(CanNext));
+            backCommand = new AsyncDelegateCommand(_ => Back(), this, nameof(CanBack));
             finishCommand = new RelayCommand(_ => StartExport(), _ => true);
             PropertyChanged += OnViewModelPropertyChanged;
             CurrentItem = steps[0];
