@@ -83,6 +83,22 @@ namespace MFilesExporter.Tests
             Assert.Equal(Key, view.LicenseKey);
         }
 
+        /// <summary>
+        /// JSON with no licence in it, and licence bytes that are not a licence.
+        /// </summary>
+        [Theory]
+        [InlineData("{}")]
+        [InlineData("{\"License\":\"bm90IGEgbGljZW5jZQ==\",\"Signature\":\"AA==\"}")]
+        public void TextThatHoldsNoLicenceIsAppliedAsTheUnknownLicence(string text)
+        {
+            var holder = Holder();
+            var view = View(holder);
+            view.License = text;
+            Assert.Equal(("Unknown", ValidationResult.Unknown), (view.Name, view.State));
+            view.OkCommand.Execute(null);
+            Assert.Equal(("Unknown", ValidationResult.Unknown), (holder.LicenseModel.Name, holder.LicenseModel.State));
+        }
+
         [Fact]
         public void OnlyAWellFormedKeyEnablesDownload()
         {

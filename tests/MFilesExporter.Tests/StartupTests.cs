@@ -86,6 +86,35 @@ namespace MFilesExporter.Tests
             Assert.Equal(shown == null ? new bool[0] : new[] { true }, update);
         }
 
+        /// <summary>
+        /// A UI thread's context: what is posted to it waits until the thread is free.
+        /// </summary>
+        private class BusyUiContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+            }
+        }
+
+        [Fact]
+        public async Task UpdateButtonAppliesTheNewestPackageFromTheUiThreadAndReturns()
+        {
+            var feed = TestVault.NewFolder();
+            var package = "MFilesExporter-999.0.0-full.nupkg";
+            File.WriteAllText(Path.Combine(feed, "RELEASES"), $"0123456789abcdef0123456789abcdef01234567 {package} 7\n");
+            File.WriteAllText(Path.Combine(feed, package), "package");
+            var title = new TitleViewModel(new AppUpdater(new SettingsDouble("UpdateFeed", feed)));
+            await title.CheckForUpdatesAsync();
+            var ui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new BusyUiContext());
+                title.UpdateCommand.Execute(null);
+            }) { IsBackground = true };
+            ui.Start();
+            Assert.True(ui.Join(5000), "the update did not return");
+            Assert.Equal("package", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "packages", package)));
+        }
+
         [Fact]
         public void PainterRingsOnlyTheCurrentStepInTheAccentColour()
         {

@@ -96,7 +96,9 @@ namespace MFilesExporter.Services
         public void UpdateApp()
         {
             using var manager = new UpdateManager(FeedFolder());
-            manager.UpdateApp().Wait();
+            // Run off the caller's context: the manager's awaits would otherwise resume on the UI
+            // thread that this call blocks.
+            Task.Run(() => manager.UpdateApp()).Wait();
         }
 
         public void HandleSquirrelEvents()

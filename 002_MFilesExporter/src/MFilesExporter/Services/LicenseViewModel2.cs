@@ -81,10 +81,12 @@ namespace MFilesExporter.Services
         {
             var response = GetLicenseResponse(licenseKey);
             var now = _platform.GetCurrentTime();
-            // JSON "null" also deserializes to null and so falls through to the unknown license.
-            if (response != null)
+            // JSON "null" also deserializes to null and so falls through to the unknown license, as
+            // does a reply that holds no licence: the mapper throws on it or reads none.
+            LicenseResult licenseJson = response == null ? null
+                : AsyncHelpers.MatchResult(AsyncHelpers.RunAsTask(() => _publicKeyFactory.MapLicenseResponse(response)), t => t, (ex) => null);
+            if (licenseJson?.License != null)
             {
-                LicenseResult licenseJson = _publicKeyFactory.MapLicenseResponse(response);
                 // Validity comes only from the RSA check on the factory result; expiration is
                 // passed along, not compared with now.
                 return new License(licenseJson.License.Email, licenseJson.License.LicenseKey, licenseKey, new DateTime?(licenseJson.License.ExpirationDate), now, licenseJson.IsValid);
