@@ -54,16 +54,21 @@ namespace MFilesExporter.Tests
             gate.Requests.Subscribe(shown.Add);
             var first = new ConfirmationRequest("first", ConfirmationType.OkCancel);
             var second = new ConfirmationRequest("second", ConfirmationType.OkCancel);
+            var third = new ConfirmationRequest("third", ConfirmationType.OkCancel);
             var firstAnswer = gate.RequestConfirmation(first);
             var secondAnswer = gate.RequestConfirmation(second);
+            var thirdAnswer = gate.RequestConfirmation(third);
             Assert.Same(first, gate.CurrentRequest());
             gate.Respond(true);
             Assert.True(Answer(firstAnswer));
             Assert.Same(second, gate.CurrentRequest());
             gate.Respond(false);
             Assert.False(Answer(secondAnswer));
+            Assert.Same(third, gate.CurrentRequest());
+            gate.Respond(true);
+            Assert.True(Answer(thirdAnswer));
             Assert.Null(gate.CurrentRequest());
-            Assert.Equal(new[] { null, first, null, second, null }, shown);
+            Assert.Equal(new[] { null, first, null, second, null, third, null }, shown);
         }
 
         [Theory]

@@ -37,14 +37,47 @@ namespace MFilesExporter.Tests
         private readonly List<string> statuses = new List<string>();
 
         /// <summary>
+        /// A UI thread's context whose Send runs the work at once and tells while it runs.
+        /// </summary>
+        private class UiContext : SynchronizationContext
+        {
+            public bool IsSending { get; private set; }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                IsSending = true;
+                try { d(state); } finally { IsSending = false; }
+            }
+        }
+
+        /// <summary>
+        /// The real search, noting for each count whether the UI context was running work.
+        /// </summary>
+        private class WatchedSearch : ISearchService
+        {
+            private readonly ISearchService search = TestVault.SearchService();
+            public readonly UiContext Ui = new UiContext();
+            public readonly List<bool> CountedInSend = new List<bool>();
+
+            public IEnumerable<IObjectVersionInfo> SearchObjects(IVaultContext vault, int[] ids, IStatusMode mode, SearchType type, int index) =>
+                search.SearchObjects(vault, ids, mode, type, index);
+
+            public int CountObjects(IVaultContext vault, int[] ids, IStatusMode mode)
+            {
+                CountedInSend.Add(Ui.IsSending);
+                return search.CountObjects(vault, ids, mode);
+            }
+        }
+
+        /// <summary>
         /// The wizard joined as the container joins it. Without a synchronization context the view
         /// models' Post and Send run at once, so nothing is left queued when a step returns. The
         /// dialog service gets no window provider: its Window type cannot load under Mono, and no
         /// dialog is opened here.
         /// </summary>
-        private static WizardViewModel Wizard(string password = "secret")
+        private static WizardViewModel Wizard(string password = "secret", WatchedSearch search = null)
         {
-            SynchronizationContext.SetSynchronizationContext(null);
+            SynchronizationContext.SetSynchronizationContext(search?.Ui);
             var connections = new ServerConnectionFactory();
             var vaults = new VaultService(connections);
             var paths = new Services.ExportService();
@@ -52,7 +85,7 @@ namespace MFilesExporter.Tests
             return new WizardViewModel(connection, new VaultListViewModel(), new VersionExportViewModel(), new ClassListViewModel(),
                 new FileExportViewModel(paths, new DialogService(null), vaults), new FolderTemplate(),
                 new ErrorViewModel(), new ProgressViewModel(new StepIndicatorRenderer(), new ItemFactory()), new ConnectionChecker(connections),
-                vaults, new ObjectClassProvider(new ModelFactory()), new ObjectCountService(TestVault.SearchService()), paths,
+                vaults, new ObjectClassProvider(new ModelFactory()), new ObjectCountService((ISearchService)search ?? TestVault.SearchService()), paths,
                 new VaultInfoFactory(connections), new PlaceHolderFactory());
         }
 
@@ -154,7 +187,7 @@ namespace MFilesExporter.Tests
                 Assert.Equal((2, 1, 2), (export.ObjectCount, export.FileCount, export.EntryCount));
                 Assert.Equal("19 Bytes", export.FileSizeSum);
                 Assert.False(export.IsExportCancelled);
-                Assert.Equal("Export completed.", statuses.Last());
+                Assert.Equal(run == 0 ? new[] { "Export completed." } : new[] { "Export completed.", null, "Export completed." }, statuses);
                 Assert.Null(errors.CurrentRequest());
 
                 export.CompleteCommand.Execute(null);
@@ -179,7 +212,7 @@ namespace MFilesExporter.Tests
             await Until(() => export.IsExportCompleted);
 
             Assert.True(export.IsExportCancelled);
-            Assert.Equal(new[] { "Export cancelled.", "Export completed." }, statuses);
+            Assert.Equal(new[] { "Cancelling...", "Export cancelled." }, statuses);
             Assert.Equal((1, 1), (export.ObjectCount, export.EntryCount));
             Assert.Null(errors.CurrentRequest());
         }
@@ -212,6 +245,21 @@ namespace MFilesExporter.Tests
             classes.SegmentSize = 1;
             await wizard.Next();
             Assert.Equal(WizardStep.FileExport, wizard.CurrentItem.ItemType);
+        }
+
+        [Fact]
+        public async Task Class_counts_are_fetched_before_the_list_is_handed_to_the_UI_thread()
+        {
+            TestVault.Use();
+            var search = new WatchedSearch();
+            var wizard = Wizard(search: search);
+            SynchronizationContext.SetSynchronizationContext(null);
+            for (var step = 0; step < 3; step++)
+            {
+                await wizard.Next();
+            }
+            Assert.Equal(WizardStep.SelectClasses, wizard.CurrentItem.ItemType);
+            Assert.Equal(new[] { false, false }, search.CountedInSend);
         }
 
         [Fact]

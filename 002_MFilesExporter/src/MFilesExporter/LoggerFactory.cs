@@ -21,6 +21,7 @@ namespace MFilesExporter
         {
             // Verbose is the lowest level, so every event written to this logger reaches the file.
             var logger = new LoggerConfiguration()
+                .MinimumLevel.Verbose()
                 .WriteTo.File(filePath, restrictedToMinimumLevel: LogEventLevel.Verbose)
                 .CreateLogger();
 

@@ -37,8 +37,8 @@ namespace MFilesApi.Services
 
         private string GetTypeName(MFDataType type)
         {
-            // Removes the first seven characters of the enum name to get the type name.
-            return type.ToString().Substring(7);
+            // Removes the "MFDatatype" prefix of the enum name to get the type name.
+            return type.ToString().Substring("MFDatatype".Length);
         }
 
         /// <summary>

@@ -26,9 +26,9 @@ namespace MFilesExporter.Services
 
         public async Task<bool> RequestConfirmation(ConfirmationRequest request)
         {
-            // Waits for the previous request to be answered before publishing this one, so one
-            // Respond never completes two requests.
-            if (_taskCompletionSource != null)
+            // Waits until no request is pending before publishing this one, so one Respond never
+            // completes two requests, and of several waiting requests one is published at a time.
+            while (_taskCompletionSource != null)
             {
                 await _taskCompletionSource.Task;
             }

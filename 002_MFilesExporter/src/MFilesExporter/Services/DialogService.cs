@@ -1,4 +1,5 @@
 using IMainWindowViewModel = MFilesExporter.Services.IMainWindowProvider;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
@@ -15,11 +16,12 @@ namespace MFilesExporter.Services
         }
 
         /// <summary>
-        /// Shows the save dialog from a background task with no owner window; null means cancelled.
+        /// Shows the save dialog with no owner window, queued to the calling UI thread, which a
+        /// file dialog needs; null means cancelled.
         /// </summary>
         public async Task<string?> ShowSaveFileDialogAsync(string defaultFileName)
         {
-            return await Task.Run(() =>
+            return await Task.Factory.StartNew(() =>
             {
                 var saveFileDialog = new SaveFileDialog();
                 // Blank or whitespace names leave the dialog's file name empty.
@@ -27,7 +29,7 @@ namespace MFilesExporter.Services
 
                 var result = saveFileDialog.ShowDialog();
                 return result == true ? saveFileDialog.FileName : null;
-            });
+            }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
 

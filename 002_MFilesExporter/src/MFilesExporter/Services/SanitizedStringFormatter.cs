@@ -20,7 +20,7 @@ namespace MFilesExporter.Services
         {
             // Collapses a line break plus any whitespace after it into one newline, so blank and
             // indented lines disappear; "a\r\n\r\n  b" becomes "a\nb".
-            return (System.Text.RegularExpressions.Regex.Replace(s, @"([\r\n])[\s]+", @"\n"));
+            return (System.Text.RegularExpressions.Regex.Replace(s, @"([\r\n])[\s]+", "\n"));
         }
     }
 }

@@ -122,16 +122,15 @@ namespace MFilesExporter.ViewModels
         /// </summary>
         private void UpdateStatus()
         {
-            // Completed takes priority over cancelled, so a finished export never shows the cancel
-            // text. While neither flag is set, the status shows the cancelling text. StartExport
-            // clears both flags, but this only runs on a real change, so a fresh view model keeps
-            // a null Status until a flag first changes.
+            // A cancelled export shows the cancelling text until it finishes, then the cancel
+            // text; one that finishes uncancelled shows the complete text. While neither flag is
+            // set, as after StartExport clears both, there is no status.
             this.Status 
                 = this.IsExportCompleted
-                ? Resources.Strings.ExportPage_CompleteText
+                ? (this.IsExportCancelled ? Resources.Strings.ExportPage_CancelText : Resources.Strings.ExportPage_CompleteText)
                 : this.IsExportCancelled
-                ? Resources.Strings.ExportPage_CancelText
-                : Resources.Strings.ExportPage_CancellingText;
+                ? Resources.Strings.ExportPage_CancellingText
+                : null;
         }
 
         /// <summary>

@@ -443,14 +443,14 @@ namespace MFilesExporter.ViewModels.Wizard
         }
 
         /// <summary>
-        /// Every class starts out selected. The counts for each class are fetched when the Select
-        /// is enumerated by ToArray.
+        /// Every class starts out selected. The counts for each class are fetched on the calling
+        /// thread, before the list is handed to Send.
         /// </summary>
         private void LoadClasses()
         {
             // get the classes of the vault
             var classes = classService.GetObjectClasses(BuildVaultInfo());
-            var items = classes.Select(CountClassItems);
+            var items = classes.Select(CountClassItems).ToArray();
             this.Send(() =>
             {
                 ClassListViewModel.Items = items.Select(item =>
