@@ -57,7 +57,7 @@ namespace MFilesExporter.Tests
             Use(Object(12, Version(1, 1, "C", "2024-01-01")), Object(1, Version(1, 1, "A", "2024-01-01")), Object(5, Version(1, 1, "B", "2024-01-01")));
             var vault = new VaultInfoFactory(new ServerConnectionFactory()).CreateVaultContext(new ExportParameters(Login(), new VaultItem { Name = "Sample Vault" }));
 
-            var found = SearchService().SearchObjects(vault, new int[0], IStatusMode.User, searchType, 4);
+            var found = SearchService().SearchObjects(vault, new int[0], DeletedFilterMode.User, searchType, 4);
 
             Assert.Equal(new[] { 1, 5, 12 }, found.Select(o => o.ToObjectVer().Id));
         }

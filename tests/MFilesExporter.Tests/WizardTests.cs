@@ -59,10 +59,10 @@ namespace MFilesExporter.Tests
             public readonly UiContext Ui = new UiContext();
             public readonly List<bool> CountedInSend = new List<bool>();
 
-            public IEnumerable<IObjectVersionInfo> SearchObjects(IVaultContext vault, int[] ids, IStatusMode mode, SearchType type, int index) =>
+            public IEnumerable<IObjectVersionInfo> SearchObjects(IVaultContext vault, int[] ids, DeletedFilterMode mode, SearchType type, int index) =>
                 search.SearchObjects(vault, ids, mode, type, index);
 
-            public int CountObjects(IVaultContext vault, int[] ids, IStatusMode mode)
+            public int CountObjects(IVaultContext vault, int[] ids, DeletedFilterMode mode)
             {
                 CountedInSend.Add(Ui.IsSending);
                 return search.CountObjects(vault, ids, mode);
@@ -165,7 +165,7 @@ namespace MFilesExporter.Tests
             Assert.Equal(Path.Combine(folder, "Files"), request.GetOutputFolder());
             Assert.Equal(request.GetOutputFolder(), wizard.FolderStructureViewModel.BaseExportFolder);
             Assert.Equal(new ExportRange(ExportVersionMode.TimeRange, from, null), request.GetVersionSettings());
-            Assert.Equal((SearchType.Segmented, 50, IStatusMode.All), (request.GetTargetType(), request.SegmentSize, request.GetTargetMode()));
+            Assert.Equal((SearchType.Segmented, 50, DeletedFilterMode.All), (request.GetTargetType(), request.SegmentSize, request.GetTargetMode()));
             Assert.Equal("{Customer}\\", request.GetConditionPropertyList());
         }
 

@@ -7,7 +7,7 @@ namespace MFilesApi.Factories
 {
     public interface IFileNameFactory
     {
-        string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, IDownloadContext context);
+        string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, DownloadContext context);
     }
 
     /// <summary>
@@ -16,9 +16,9 @@ namespace MFilesApi.Factories
     /// </summary>
     public class FileNameFactory : IFileNameFactory
     {
-        public string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, IDownloadContext context)
+        public string ToFileSystemSafeName(IObjectVersionInfo objectVersion, ObjectFileInfo file, DownloadContext context)
         {
-            var name = context == IDownloadContext.SpecificVersion
+            var name = context == DownloadContext.SpecificVersion
                 ? $"{Path.GetFileNameWithoutExtension(file.FileName)}_v{objectVersion.ToObjectVer().Version}{Path.GetExtension(file.FileName)}"
                 : file.FileName;
             return ReplaceInvalidCharacters(name);

@@ -6,7 +6,7 @@ namespace MFilesApi.Factories
     /// Which objects a search keeps by their deleted flag: All, User (not deleted) or Document
     /// (deleted).
     /// </summary>
-    public enum IStatusMode
+    public enum DeletedFilterMode
     {
         All,
         User,
@@ -17,7 +17,7 @@ namespace MFilesApi.Factories
     /// Equality keeps the objects of one class; All keeps every object except those of the class
     /// given, so class -1 keeps all.
     /// </summary>
-    public enum IConditionMode
+    public enum ObjectSearchMode
     {
         Equality,
         All
@@ -25,8 +25,8 @@ namespace MFilesApi.Factories
 
     public interface ISearchConditionFactory
     {
-        SearchConditions CreateSearchConditions(int c, IStatusMode e, IConditionMode f);
-        SearchCondition CreateObjectIdCondition(int c, int e);
-        SearchCondition ChangeSet(int c, int e);
+        SearchConditions CreateSearchConditions(int classId, DeletedFilterMode deletedFilter, ObjectSearchMode searchMode);
+        SearchCondition CreateObjectIdCondition(int segmentSize, int segmentIndex);
+        SearchCondition CreateMinimumObjectIdCondition(int segmentSize, int segmentIndex);
     }
 }

@@ -7,6 +7,6 @@ namespace MFilesApi.Services
     /// </summary>
     public interface IFileDownloadService
     {
-        string DownloadFile(IVaultContext vault, IObjectVersionInfo objectInfo, ObjectFileInfo fileInfo, DownloadType downloadType, string relativeFileDirectory, IDownloadContext downloadContext);
+        string DownloadFile(IVaultContext vault, IObjectVersionInfo objectInfo, ObjectFileInfo fileInfo, DownloadType downloadType, string relativeFileDirectory, DownloadContext downloadContext);
     }
 }

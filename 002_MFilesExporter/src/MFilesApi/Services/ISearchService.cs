@@ -1,6 +1,3 @@
-using DeletedFilterMode = MFilesApi.Factories.IStatusMode;
-using ObjectInfo = MFilesApi.Models.IObjectVersionInfo;
-using VaultHolder = MFilesApi.Models.IVaultContext;
 using MFilesApi.Factories;
 using MFilesApi.Models;
 using System.Collections.Generic;
@@ -13,13 +10,13 @@ namespace MFilesApi.Services
     public interface ISearchService
     {
         /// <summary>
-        /// Returns one page of objects matching the property definitions; the index selects the
-        /// page.
+        /// Returns the objects of the classes (none means all), fetched in one query or in
+        /// segments of the given size.
         /// </summary>
-        IEnumerable<ObjectInfo> SearchObjects(VaultHolder vault, int[] propertyDefinitionIds, DeletedFilterMode deletedFilter, SearchType searchType, int index);
+        IEnumerable<IObjectVersionInfo> SearchObjects(IVaultContext vault, int[] classIds, DeletedFilterMode deletedFilter, SearchType searchType, int segmentSize);
         /// <summary>
-        /// Counts the matching objects using the same property and deleted filters as the search.
+        /// Counts the matching objects using the same class and deleted filters as the search.
         /// </summary>
-        int CountObjects(VaultHolder vault, int[] propertyDefinitionIds, DeletedFilterMode deletedFilter);
+        int CountObjects(IVaultContext vault, int[] classIds, DeletedFilterMode deletedFilter);
     }
 }

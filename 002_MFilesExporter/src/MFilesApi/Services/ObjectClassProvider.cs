@@ -30,7 +30,7 @@ namespace MFilesApi.Services
             return propertyDefs;
         }
         
-        private string[] GetAlwaysIncludedFieldsList()
+        private string[] GetHiddenFieldsList()
         {
             return new string[0];
         }
@@ -45,7 +45,7 @@ namespace MFilesApi.Services
         /// Lists the properties of a class. The object type given here is added first, as a
         /// required entry.
         /// </summary>
-        public IEnumerable<PropertyItem> CreateProperties(ObjType objType, ObjectClass c,
+        public IEnumerable<PropertyItem> CreateProperties(ObjType objType, ObjectClass objectClass,
             Dictionary<int, PropertyDef> propertyDefs)
         {
             var classProperties = new List<PropertyItem>();
@@ -57,9 +57,9 @@ namespace MFilesApi.Services
             }
 
             // The list is currently empty, so no property is skipped.
-            var hiddenFields = new HashSet<string>(this.GetAlwaysIncludedFieldsList());
+            var hiddenFields = new HashSet<string>(this.GetHiddenFieldsList());
 
-            foreach (AssociatedPropertyDef? associatedPropertyDef in c.AssociatedPropertyDefs)
+            foreach (AssociatedPropertyDef? associatedPropertyDef in objectClass.AssociatedPropertyDefs)
             {
                 // Throws if the class refers to a property definition that is missing from the
                 // dictionary.

@@ -1,8 +1,3 @@
-using DeletedFilterMode = MFilesApi.Factories.IStatusMode;
-using ObjectInfo = MFilesApi.Models.IObjectVersionInfo;
-using ObjectSearchMode = MFilesApi.Factories.IConditionMode;
-using SearchConditionBuilder = MFilesApi.Factories.ISearchConditionFactory;
-using VaultHolder = MFilesApi.Models.IVaultContext;
 using MFilesAPI;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,11 +12,11 @@ namespace MFilesApi.Services
     /// </summary>
     public class ObjectSearchService : ISearchService
     {
-        private readonly SearchConditionBuilder _SearchConditionBuilder;
+        private readonly ISearchConditionFactory _SearchConditionBuilder;
         private readonly ObjectResultMapper _ObjectResultMapper;
         private readonly MFSearchFlags _SearchFlags;
 
-        public ObjectSearchService(SearchConditionBuilder searchConditionBuilder, ObjectResultMapper objectResultMapper)
+        public ObjectSearchService(ISearchConditionFactory searchConditionBuilder, ObjectResultMapper objectResultMapper)
         {
             _SearchConditionBuilder = searchConditionBuilder;
             _ObjectResultMapper = objectResultMapper;
@@ -30,7 +25,7 @@ namespace MFilesApi.Services
             _SearchFlags = MFSearchFlags.MFSearchFlagDisableRelevancyRanking;
         }
 
-        private IEnumerable<ObjectInfo> UseConditions(VaultHolder vault, SearchSegment segment)
+        private IEnumerable<IObjectVersionInfo> UseConditions(IVaultContext vault, SearchSegment segment)
         {
             // Result cap for the single query, roughly half of int.MaxValue, so one query can
             // return every match; the last argument is the search timeout.
@@ -46,7 +41,7 @@ namespace MFilesApi.Services
         /// Fetches one segment per query, segmentIndex 0, 1, 2 and so on, and keeps going while a
         /// later segment still has objects.
         /// </summary>
-        private IEnumerable<ObjectInfo> UseSegmentation(VaultHolder vault, SearchSegment segment)
+        private IEnumerable<IObjectVersionInfo> UseSegmentation(IVaultContext vault, SearchSegment segment)
         {
             int segmentSize = segment.SegmentSize;
             int segmentIndex = 0;
@@ -70,7 +65,7 @@ namespace MFilesApi.Services
             bool CountIsBigger(int offset, int size)
             {
                 var lastSearchConditions = _SearchConditionBuilder.CreateSearchConditions(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
-                lastSearchConditions.Add(-1, _SearchConditionBuilder.ChangeSet(size, offset));
+                lastSearchConditions.Add(-1, _SearchConditionBuilder.CreateMinimumObjectIdCondition(size, offset));
                 return vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(lastSearchConditions, _SearchFlags, false, 1, 0).Count > 0;
             }
         }
@@ -79,12 +74,12 @@ namespace MFilesApi.Services
         /// With no class IDs, all classes are searched together; otherwise each class is searched
         /// in turn and the results are joined in the order of classIds.
         /// </summary>
-        public IEnumerable<ObjectInfo> SearchObjects(VaultHolder vault, int[] classIds, DeletedFilterMode searchDeleted, SearchType searchType, int segmentSize)
+        public IEnumerable<IObjectVersionInfo> SearchObjects(IVaultContext vault, int[] classIds, DeletedFilterMode searchDeleted, SearchType searchType, int segmentSize)
         {
             if (classIds == null || classIds.Length == 0)
             {
                 var segment = new SearchSegment(-1, searchDeleted, ObjectSearchMode.All, _SearchFlags, segmentSize);
-                foreach (ObjectInfo res in Search(vault, segment))
+                foreach (IObjectVersionInfo res in Search(vault, segment))
                     yield return res;
                 yield break;
             }
@@ -98,12 +93,12 @@ namespace MFilesApi.Services
                     var segment = new SearchSegment(classId, searchDeleted, ObjectSearchMode.Equality, _SearchFlags, segmentSize);
                     // Each class must be searched, so the loop continues after a class's results
                     // run out instead of ending the sequence.
-                    foreach (ObjectInfo res in Search(vault, segment)) yield return res;
+                    foreach (IObjectVersionInfo res in Search(vault, segment)) yield return res;
                     // don't yield break!
                 }
             }
 
-            IEnumerable<ObjectInfo> Search(VaultHolder searchVault, SearchSegment searchSegment)
+            IEnumerable<IObjectVersionInfo> Search(IVaultContext searchVault, SearchSegment searchSegment)
             {
                 // Any SearchType other than its default value selects segmented searching.
                 if (searchType != default(SearchType))
@@ -123,7 +118,7 @@ namespace MFilesApi.Services
         /// <summary>
         /// Sums separate counts per class; a class listed twice is counted twice.
         /// </summary>
-        public int CountObjects(VaultHolder vault, int[] classIds, DeletedFilterMode searchDeleted)
+        public int CountObjects(IVaultContext vault, int[] classIds, DeletedFilterMode searchDeleted)
         {
             if (classIds == null || classIds.Length == 0)
             {

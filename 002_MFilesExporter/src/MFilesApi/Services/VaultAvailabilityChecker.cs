@@ -29,7 +29,7 @@ namespace MFilesApi.Services
         /// <summary>
         /// The start-up requirements: the vault client must be installed.
         /// </summary>
-        public Task<RequirementCheckResult> GetFileCommands()
+        public Task<RequirementCheckResult> CheckRequirements()
         {
             return Task.FromResult(IsVaultAvailable()
                 ? new RequirementCheckResult()

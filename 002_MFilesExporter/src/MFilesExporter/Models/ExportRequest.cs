@@ -64,9 +64,9 @@ namespace MFilesExporter.Models
         /// <summary>
         /// Deleted objects are searched too only when they are to be exported.
         /// </summary>
-        public IStatusMode GetTargetMode()
+        public DeletedFilterMode GetTargetMode()
         {
-            return isExportDeletedItemsEnabled ? IStatusMode.All : IStatusMode.User;
+            return isExportDeletedItemsEnabled ? DeletedFilterMode.All : DeletedFilterMode.User;
         }
 
         public SearchType GetTargetType()

@@ -26,7 +26,7 @@ namespace MFilesExporter.Services
             this.fileNameFactory = fileNameFactory;
         }
 
-        public PropertyMap Create(IVaultContext vault, IObjectVersionInfo version, ObjectFileInfo file, FileInclusion inclusion, string folderTemplate, IDownloadContext downloadContext)
+        public PropertyMap Create(IVaultContext vault, IObjectVersionInfo version, ObjectFileInfo file, FileInclusion inclusion, string folderTemplate, DownloadContext downloadContext)
         {
             var objVer = version.ToObjectVer();
             var row = new Dictionary<string, string>

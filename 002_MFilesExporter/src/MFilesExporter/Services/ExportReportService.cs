@@ -43,7 +43,7 @@ namespace MFilesExporter.Services
         }
         public async Task RunAsync()
         {
-            var results = await _fileCommandHandler.GetFileCommands();
+            var results = await _fileCommandHandler.CheckRequirements();
             if (results.IsSatisfied)
             {
                 return;

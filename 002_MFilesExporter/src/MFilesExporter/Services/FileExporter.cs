@@ -360,9 +360,9 @@ namespace MFilesExporter.Services
             }
 
             // History modes must download the exact version being exported, not the latest one.
-            IDownloadContext downloadContext = request.GetVersionSettings().Mode == ExportVersionMode.Latest
-                ? IDownloadContext.LatestVersion
-                : IDownloadContext.SpecificVersion;
+            DownloadContext downloadContext = request.GetVersionSettings().Mode == ExportVersionMode.Latest
+                ? DownloadContext.LatestVersion
+                : DownloadContext.SpecificVersion;
             // Errors are caught per entry, so one failing file does not stop the export. If the
             // row factory or the write throws, that entry has no CSV row.
             try

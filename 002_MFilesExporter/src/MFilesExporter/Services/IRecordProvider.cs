@@ -8,6 +8,6 @@ namespace MFilesExporter.Services
     /// </summary>
     internal interface IRecordProvider
     {
-        Task<RequirementCheckResult> GetFileCommands();
+        Task<RequirementCheckResult> CheckRequirements();
     }
 }

@@ -19,7 +19,7 @@ namespace MFilesExporter.Services
 
         public int Count(IVaultContext vault, int[] classIds, CountKind countKind, ObjectTypeFilter[] objectTypeFilters)
         {
-            return searchService.CountObjects(vault, classIds, countKind == CountKind.Deleted ? IStatusMode.Document : IStatusMode.User);
+            return searchService.CountObjects(vault, classIds, countKind == CountKind.Deleted ? DeletedFilterMode.Document : DeletedFilterMode.User);
         }
     }
 }

@@ -4,7 +4,7 @@ namespace MFilesApi.Services
     /// Whether a file is downloaded as the object's latest version or as one version of its
     /// history.
     /// </summary>
-    public enum IDownloadContext
+    public enum DownloadContext
     {
         LatestVersion,
         SpecificVersion
