@@ -43,7 +43,7 @@ namespace MFilesExporter.Tests
             }, Csv(folder));
             Assert.Equal(new[] { "Offer.txt=final", "Scan.txt=scan" }, Written(folder));
             Assert.Equal((2, 2, 3), (result.ObjectCount, result.FileCount, result.GetEntryCount()));
-            Assert.Equal(new[] { "Invoice/Offer", "Invoice/Memo" }, records.OfType<ExportItem2>().Select(e => e.Class + "/" + e.Title));
+            Assert.Equal(new[] { "Invoice/Offer", "Invoice/Memo" }, records.OfType<ExportObjectRecord>().Select(e => e.Class + "/" + e.Title));
             Assert.Equal(new[] { "10 Success", "11 Success", "-1 CsvOnly" }, records.OfType<ExportFileRecord>().Select(r => r.FileId + " " + r.Result));
             Assert.Contains(records.OfType<ExportMessage>(), m => m.Text == "任務完成。");
         }
@@ -71,7 +71,7 @@ namespace MFilesExporter.Tests
 
             var (_, records) = await Run(Request(NewFolder(), deleted: deleted));
 
-            Assert.Equal(titles, string.Join(",", records.OfType<ExportItem2>().Select(e => e.Title)));
+            Assert.Equal(titles, string.Join(",", records.OfType<ExportObjectRecord>().Select(e => e.Title)));
         }
 
         [Theory]
@@ -117,7 +117,7 @@ namespace MFilesExporter.Tests
 
             var (result, records) = await Run(Request(folder));
 
-            Assert.Equal(new[] { "/Stray", "Invoice/Kept" }, records.OfType<ExportItem2>().Select(e => e.Class + "/" + e.Title));
+            Assert.Equal(new[] { "/Stray", "Invoice/Kept" }, records.OfType<ExportObjectRecord>().Select(e => e.Class + "/" + e.Title));
             Assert.Equal(new[] { "Kept.txt=k" }, Written(folder));
             Assert.Equal(2, Csv(folder).Length);
             Assert.Equal((1, 1), (result.ObjectCount, result.FileCount));
@@ -159,7 +159,7 @@ namespace MFilesExporter.Tests
             var cancel = new CancellationTokenSource();
 
             await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
-                Exporter(new Settings(null)).Export(Request(folder), r => { if (r is ExportItem2) cancel.Cancel(); }, cancel.Token));
+                Exporter(new Settings(null)).Export(Request(folder), r => { if (r is ExportObjectRecord) cancel.Cancel(); }, cancel.Token));
 
             Assert.Equal(new[] { "A.txt=a" }, Written(folder));
         }

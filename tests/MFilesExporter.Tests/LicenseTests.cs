@@ -29,11 +29,11 @@ namespace MFilesExporter.Tests
         /// XDG_DATA_HOME, so the key is stored in this test's own folder; with no synchronization
         /// context the view models apply posted changes at once.
         /// </summary>
-        private LicenseViewModel2 Holder()
+        private LicensePresenter Holder()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             SynchronizationContext.SetSynchronizationContext(null);
-            return new LicenseViewModel2(new ApplicationEnviroment(new VersionInfo(), new SystemClock()), new LocalFileRepository(),
+            return new LicensePresenter(new ApplicationEnvironment(new VersionInfo(), new SystemClock()), new LocalFileRepository(),
                 new LicenseResponseMapper(new SignatureVerifier()), new LoggerConfiguration().CreateLogger());
         }
 

@@ -104,7 +104,7 @@ namespace MFilesExporter.Tests
             var errors = new ConfirmationGate();
             var main = new MainViewModel(wizard, export, TestVault.Exporter(),
                 new ExportWizardLauncher(new ErrorReporter(new LoggerConfiguration().CreateLogger(), errors)),
-                new ApplicationEnviroment(new VersionInfo(), new SystemClock()));
+                new ApplicationEnvironment(new VersionInfo(), new SystemClock()));
             return (wizard, export, main, errors);
         }
 
@@ -160,13 +160,13 @@ namespace MFilesExporter.Tests
             var vault = request.GetVaultConnection().Vault;
             Assert.Equal(("Sample Vault", "{8E1B3B0C-0000-4000-8000-000000000001}"), (vault.Name, vault.GetGuid()));
             Assert.Equal("admin", request.GetVaultConnection().GetLoginArgs().Username);
-            Assert.Equal(new[] { 1 }, request.GetTargetTypeId());
+            Assert.Equal(new[] { 1 }, request.GetClassIds());
             Assert.Equal(Path.Combine(folder, "metadata.csv"), request.GetMetadataFilePath());
             Assert.Equal(Path.Combine(folder, "Files"), request.GetOutputFolder());
             Assert.Equal(request.GetOutputFolder(), wizard.FolderStructureViewModel.BaseExportFolder);
             Assert.Equal(new ExportRange(ExportVersionMode.TimeRange, from, null), request.GetVersionSettings());
-            Assert.Equal((SearchType.Segmented, 50, DeletedFilterMode.All), (request.GetTargetType(), request.SegmentSize, request.GetTargetMode()));
-            Assert.Equal("{Customer}\\", request.GetConditionPropertyList());
+            Assert.Equal((SearchType.Segmented, 50, DeletedFilterMode.All), (request.GetSearchType(), request.SegmentSize, request.GetDeletedFilter()));
+            Assert.Equal("{Customer}\\", request.GetFolderTemplate());
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace MFilesExporter
         protected override void Load(ContainerBuilder c)
         {
             // One environment object is shared by every component that asks for it.
-            c.RegisterType<ApplicationEnviroment>()
+            c.RegisterType<ApplicationEnvironment>()
                 .SingleInstance();
 
             // Every service in the namespace of the services marker becomes a singleton, so any

@@ -1,4 +1,3 @@
-using SquirrelEventHandler = MFilesExporter.Services.IAppUpdater;
 using MFilesExporter.Models;
 using MFilesExporter.Factories;
 using MFilesExporter.Services;
@@ -8,28 +7,28 @@ namespace MFilesExporter
 {
     internal class ExportRunner
     {
-        private readonly IExportService MFilesExporter;
-        private readonly ExportRequestFactory ExportJobFactory;
-        private readonly SquirrelEventHandler AppInitializer;
+        private readonly IExportService Exporter;
+        private readonly ExportRequestFactory RequestFactory;
+        private readonly IAppUpdater Updater;
 
-        public ExportRunner(IExportService mFilesExporter, ExportRequestFactory exportJobFactory, SquirrelEventHandler appInitializer)
+        public ExportRunner(IExportService exporter, ExportRequestFactory requestFactory, IAppUpdater updater)
         {
-            MFilesExporter = mFilesExporter;
-            ExportJobFactory = exportJobFactory;
-            AppInitializer = appInitializer;
+            Exporter = exporter;
+            RequestFactory = requestFactory;
+            Updater = updater;
         }
 
         public int Run(string[] args, Func<ExportOutcome> takeOverPage)
         {
             // Squirrel install and update events are handled before the arguments are parsed.
-            AppInitializer.HandleSquirrelEvents();
-            ExportRequest exportJob = ExportJobFactory.Create(args);
+            Updater.HandleSquirrelEvents();
+            ExportRequest request = RequestFactory.Create(args);
 
             // Result blocks until the export finishes, and the outcome becomes the process exit
             // code.
-            var return_code = MFilesExporter.Execute(exportJob, takeOverPage);
+            var result = Exporter.Execute(request, takeOverPage);
             // A faulted export throws here as an AggregateException instead of returning a code.
-            return (int)return_code.Result.GetExitCode();
+            return (int)result.Result.GetExitCode();
         }
     }
 }

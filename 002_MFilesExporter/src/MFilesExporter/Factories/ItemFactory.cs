@@ -12,7 +12,7 @@ namespace MFilesExporter.Factories
     {
         private static readonly string[] StepNames = { "Connection", "Vault", "Versions", "Classes", "Files", "Folders" };
 
-        public ExportProgressState GetNumber(WizardStep step)
+        public ExportProgressState CreateProgressState(WizardStep step)
         {
             var items = StepNames.Select(name => new NamedItem { Name = name }).ToArray();
             return new ExportProgressState(items, items[(int)step]);

@@ -56,7 +56,7 @@ namespace MFilesExporter.Models
         /// <summary>
         /// The selected class IDs; none means every class.
         /// </summary>
-        public int[] GetTargetTypeId()
+        public int[] GetClassIds()
         {
             return classIds;
         }
@@ -64,12 +64,12 @@ namespace MFilesExporter.Models
         /// <summary>
         /// Deleted objects are searched too only when they are to be exported.
         /// </summary>
-        public DeletedFilterMode GetTargetMode()
+        public DeletedFilterMode GetDeletedFilter()
         {
             return isExportDeletedItemsEnabled ? DeletedFilterMode.All : DeletedFilterMode.User;
         }
 
-        public SearchType GetTargetType()
+        public SearchType GetSearchType()
         {
             return searchType;
         }
@@ -95,12 +95,12 @@ namespace MFilesExporter.Models
         /// <summary>
         /// The folder template whose placeholders the object's properties fill in.
         /// </summary>
-        public string GetConditionPropertyList()
+        public string GetFolderTemplate()
         {
             return folderTemplate;
         }
 
-        public DownloadType GetDownloadSettings()
+        public DownloadType GetDownloadType()
         {
             return downloadType;
         }

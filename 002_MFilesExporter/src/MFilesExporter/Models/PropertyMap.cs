@@ -1,4 +1,3 @@
-using ObjectFileVersion = MFilesApi.Models.ObjectFileInfo;
 using MFilesApi.Models;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +7,13 @@ namespace MFilesExporter.Models
     public class PropertyMap
     {
         private readonly Dictionary<string, string> _properties;
-        private ObjectFileVersion _objectType;
+        private ObjectFileInfo _file;
 
-        public PropertyMap(ObjectFileVersion c, Dictionary<string, string> e)
+        public PropertyMap(ObjectFileInfo file, Dictionary<string, string> properties)
         {
-            SetObjectType(c);
+            SetFile(file);
             // The dictionary is stored by reference, so later changes by the caller show through.
-            _properties = e;
+            _properties = properties;
         }
 
         public Dictionary<string, string> GetProperties()
@@ -22,14 +21,14 @@ namespace MFilesExporter.Models
             return _properties;
         }
 
-        public ObjectFileVersion GetObjectType()
+        public ObjectFileInfo GetFile()
         {
-            return _objectType;
+            return _file;
         }
 
-        public void SetObjectType(ObjectFileVersion c)
+        public void SetFile(ObjectFileInfo file)
         {
-            _objectType = c;
+            _file = file;
         }
 
         /// <summary>

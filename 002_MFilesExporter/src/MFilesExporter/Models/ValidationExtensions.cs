@@ -5,18 +5,18 @@ namespace MFilesExporter.Models
 {
     internal static class ValidationExtensions
     {
-        public static string JoinErrorMessages(this IValidationResults c)
+        public static string JoinErrorMessages(this IValidationResults results)
         {
             // A null message becomes an empty line, so the line count always matches the error
             // count.
             return string.Join(Environment.NewLine,
-                               c.Errors().Select(e => e.ErrorMessage ?? ""));
+                               results.Errors().Select(e => e.ErrorMessage ?? ""));
         }
 
-        public static bool HasErrors(this IValidationResults c)
+        public static bool HasErrors(this IValidationResults results)
         {
             // Errors() is called here and in JoinErrorMessages, so it must not return null.
-            return c.Errors().Length != 0;
+            return results.Errors().Length != 0;
         }
     }
 }

@@ -1,4 +1,3 @@
-using IMainWindowViewModel = MFilesExporter.Services.IMainWindowProvider;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -8,11 +7,11 @@ namespace MFilesExporter.Services
 {
     internal class DialogService : IDialogService
     {
-        private readonly IMainWindowViewModel _mainWindowViewModel;
+        private readonly IMainWindowProvider _mainWindowProvider;
 
-        public DialogService(IMainWindowViewModel mainWindowViewModel)
+        public DialogService(IMainWindowProvider mainWindowProvider)
         {
-            _mainWindowViewModel = mainWindowViewModel;
+            _mainWindowProvider = mainWindowProvider;
         }
 
         /// <summary>
@@ -41,7 +40,7 @@ namespace MFilesExporter.Services
             var saveFileDialog = new SaveFileDialog();
             if (!string.IsNullOrWhiteSpace(defaultFileName)) saveFileDialog.FileName = defaultFileName;
 
-            var result = saveFileDialog.ShowDialog(_mainWindowViewModel.GetMainWindow());
+            var result = saveFileDialog.ShowDialog(_mainWindowProvider.GetMainWindow());
             return result == true ? saveFileDialog.FileName : null;
         }
 

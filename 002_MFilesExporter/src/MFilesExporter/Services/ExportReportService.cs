@@ -12,30 +12,29 @@ namespace MFilesExporter.Services
     /// </summary>
     internal class ExportReportService : IStartupTask
     {
-        private readonly IRecordProvider _fileCommandHandler;
-        private readonly IConfirmationService _authenticationService;
+        private readonly IRecordProvider _requirementChecker;
+        private readonly IConfirmationService _confirmationService;
         private readonly ILogger _logger;
 
-        public ExportReportService(IRecordProvider fileCommandHandler, IConfirmationService authenticationService, ILogger logger)
+        public ExportReportService(IRecordProvider requirementChecker, IConfirmationService confirmationService, ILogger logger)
         {
-            _fileCommandHandler = fileCommandHandler;
-            _authenticationService = authenticationService;
+            _requirementChecker = requirementChecker;
+            _confirmationService = confirmationService;
             _logger = logger;
         }
-        private string NotExportedFile(MissingRequirement requirement)
+        private string FormatRequirement(MissingRequirement requirement)
         {
-            _ = requirement.Requirement;
             // One line per requirement, e.g. name "Vault" with message "not found" gives "Vault :
             // not found".
             return requirement.Name + " : " + requirement.Message;
         }
 
-        private string GetNotExportedFiles(RequirementCheckResult result)
+        private string FormatMissingRequirements(RequirementCheckResult result)
         {
             StringBuilder stringBuilder = new StringBuilder();
             foreach (var record in result.MissingRequirements)
             {
-                stringBuilder.AppendLine(NotExportedFile(record));
+                stringBuilder.AppendLine(FormatRequirement(record));
                 // A blank line follows every entry, so the text ends with an empty line.
                 stringBuilder.AppendLine();
             }
@@ -43,16 +42,16 @@ namespace MFilesExporter.Services
         }
         public async Task RunAsync()
         {
-            var results = await _fileCommandHandler.CheckRequirements();
+            var results = await _requirementChecker.CheckRequirements();
             if (results.IsSatisfied)
             {
                 return;
             }
-            var notExportedFiles = GetNotExportedFiles(results);
-            _logger.Warning(Resources.StringResources.Get(1272) + notExportedFiles);
+            var missingRequirements = FormatMissingRequirements(results);
+            _logger.Warning(Resources.StringResources.Get(1272) + missingRequirements);
             // Waits until the user closes the dialog; the answer is ignored because the request
             // type only offers OK.
-            await _authenticationService.RequestConfirmation(new ConfirmationRequest(notExportedFiles, ConfirmationType.Ok));
+            await _confirmationService.RequestConfirmation(new ConfirmationRequest(missingRequirements, ConfirmationType.Ok));
         }
     }
 }

@@ -1,7 +1,6 @@
 using IDirectoryService = MFilesExporter.Services.IPathValidator;
 using IVaultObjectSearchService = MFilesApi.Services.ISearchService;
 using ObjectClass = MFilesApi.Models.ClassModel;
-using ProcessResult = MFilesExporter.Models.ExportItemResult;
 using MFilesApi.Factories;
 using MFilesApi.Models;
 using MFilesApi.Services;
@@ -85,7 +84,7 @@ namespace MFilesExporter.Services
         /// Builds the progress record for one processed file. When sourceFile is null (a file-less
         /// version), file name is empty, Version and Id are -1, and size is 0.
         /// </summary>
-        private static Func<(IObjectVersionInfo fileModel, ObjectFileInfo sourceFile, ObjectClass classItem, ProcessResult Result, string ResultText), ExportFileRecord> CreateResultRecordFactory(Func<int> counter, Func<DateTime> clock)
+        private static Func<(IObjectVersionInfo fileModel, ObjectFileInfo sourceFile, ObjectClass classItem, ExportItemResult Result, string ResultText), ExportFileRecord> CreateResultRecordFactory(Func<int> counter, Func<DateTime> clock)
         {
             return t =>
             {
@@ -105,7 +104,7 @@ namespace MFilesExporter.Services
             };
         }
 
-        private static Func<(string, string), ExportItem2> CreateObjectEntryFactory(Func<int> counter, Func<DateTime> clock)
+        private static Func<(string, string), ExportObjectRecord> CreateObjectEntryFactory(Func<int> counter, Func<DateTime> clock)
         {
             return t => CreateObjectEntry(counter(), clock(), t.Item1, t.Item2);
         }
@@ -115,9 +114,9 @@ namespace MFilesExporter.Services
             return text => CreateTextEntry(counter(), clock(), text);
         }
 
-        private static ExportItem2 CreateObjectEntry(int id, DateTime time, string className, string title)
+        private static ExportObjectRecord CreateObjectEntry(int id, DateTime time, string className, string title)
         {
-            return new ExportItem2 { Id = id, Class = className, Title = title, Time = time };
+            return new ExportObjectRecord { Id = id, Class = className, Title = title, Time = time };
         }
 
         private static ExportMessage CreateTextEntry(int id, DateTime time, string text)
@@ -154,22 +153,22 @@ namespace MFilesExporter.Services
 
                 Action<string> RaiseTextEvent = (msg) => progress(textFactory(msg));
                 Action<string, string> RaiseObjectEvent = (className, title) => progress(entryFactory((className, title)));
-                Action<(IObjectVersionInfo fileModel, ObjectFileInfo sourceFile, ObjectClass classItem, ProcessResult Result, string ResultText)> RaiseSourceFileEvent = t =>
+                Action<(IObjectVersionInfo fileModel, ObjectFileInfo sourceFile, ObjectClass classItem, ExportItemResult Result, string ResultText)> RaiseSourceFileEvent = t =>
                     progress(resultFactory(t));
 
                 RaiseTextEvent($"庫：{request.GetVaultConnection().Vault.Name} , 伺服器 : {request.GetVaultConnection().GetLoginArgs().Server} : {string.Format("{0}", request.GetVaultConnection().GetLoginArgs().Port)}" );
                 
                 IVaultContext vault =  this.vaultProvider.CreateVaultContext(request.GetVaultConnection()); // 建立連線服務
                 RaiseTextEvent(string.Format("目標物件類型為:{0}，段落大小為: {1}", 
-                    request.GetTargetType(),        
+                    request.GetSearchType(),        
                     request.SegmentSize));
 
                 IEnumerable<IObjectVersionInfo> objs = 
                     this.searchService.SearchObjects(    // 分段模式，每次取一定數量的物件
                         vault,
-                        request.GetTargetTypeId(),
-                        request.GetTargetMode(),
-                        request.GetTargetType(),
+                        request.GetClassIds(),
+                        request.GetDeletedFilter(),
+                        request.GetSearchType(),
                         request.SegmentSize);           //物件每次抓取之數量
                 IEnumerable<ObjectClass> classes = this.classService.GetObjectClasses(vault); //列舉所有物件類別
                 // ToDictionary throws if two classes share an Id.
@@ -282,9 +281,9 @@ namespace MFilesExporter.Services
         /// InvalidArguments; otherwise the export runs here and writes its progress text to
         /// standard output.
         /// </summary>
-        public async Task<Models.ProcessResult> Execute(ExportRequest request, Func<ExportOutcome> takeOverPage)
+        public async Task<ProcessResult> Execute(ExportRequest request, Func<ExportOutcome> takeOverPage)
         {
-            var result = new Models.ProcessResult();
+            var result = new ProcessResult();
             if (request == null)
             {
                 result.SetExitCode(takeOverPage() == ExportOutcome.Error ? ExitCode.ExportFailed : ExitCode.Success);
@@ -334,12 +333,12 @@ namespace MFilesExporter.Services
                 IObjectVersionInfo fileModel,
                 ObjectFileInfo sourceFile,
                 ObjectClass classItem,
-                ProcessResult Result,
+                ExportItemResult Result,
                 string ResultText)> RaiseSourceFileEvent)
         {
             // Every outcome sends both a text line and a structured record, so the UI log and
             // result list stay in step.
-            void Report(string text, ProcessResult result, string resultText)
+            void Report(string text, ExportItemResult result, string resultText)
             {
                 RaiseTextEvent(text);
                 RaiseSourceFileEvent((fileModel, sourceFile, classItem, result, resultText));
@@ -374,7 +373,7 @@ namespace MFilesExporter.Services
                     fileModel,
                     sourceFile,
                     shouldExport ? FileInclusion.Include : FileInclusion.Exclude,
-                    request.GetConditionPropertyList(),
+                    request.GetFolderTemplate(),
                     downloadContext
                 );
                 // 寫入 CSV 暫存區，另外加上執行狀態
@@ -384,11 +383,11 @@ namespace MFilesExporter.Services
                 // capped file-less entry is reported as Skipped rather than CsvOnly.
                 if (shouldExport == false)
                 {
-                    Report($"已達使用者設定的最大匯出檔案數限制 (MaximumFileCount)，跳過匯出檔案: {fileModel.GetDisplayName()}", ProcessResult.Ignored, "已跳過");
+                    Report($"已達使用者設定的最大匯出檔案數限制 (MaximumFileCount)，跳過匯出檔案: {fileModel.GetDisplayName()}", ExportItemResult.Ignored, "已跳過");
                 }
                 else if(sourceFile == null)
                 {
-                    Report($"虛擬檔案: {fileModel.GetDisplayName()}，寫入CSV", ProcessResult.CsvOnly, "僅寫入CSV");
+                    Report($"虛擬檔案: {fileModel.GetDisplayName()}，寫入CSV", ExportItemResult.CsvOnly, "僅寫入CSV");
                 }
                 else
                 {
@@ -396,19 +395,17 @@ namespace MFilesExporter.Services
                     string keyName = Path.Combine(request.GetOutputFolder(), DictionaryExtensions.GetValueOrDefault<string, string>(exportFile.GetProperties(), "FilePath", string.Empty));
                     // The target path is the output folder joined with the row's FilePath
                     // property. If that property is missing, the folder itself is passed.
-                    string copiedPath = this.fileDownloadService.DownloadFile(vault, fileModel, sourceFile, request.GetDownloadSettings(), keyName, downloadContext);
+                    string copiedPath = this.fileDownloadService.DownloadFile(vault, fileModel, sourceFile, request.GetDownloadType(), keyName, downloadContext);
                     
                     //log
                     this.exportLogService.LogExportedFile(copiedPath, Path.GetExtension(sourceFile.FileName), sourceFile.GetModifiedUtc());
                     
-                    Report($"檔案已匯出至: {copiedPath}", ProcessResult.Success, "成功");
+                    Report($"檔案已匯出至: {copiedPath}", ExportItemResult.Success, "成功");
                 }
-                
-                exportFile = null;
             }
             catch (Exception ex)
             {
-                Report(string.Format("錯誤: {0} 的檔案 ID: {1} -> {2}", fileModel.GetDisplayName(), sourceFile?.Id, ex), ProcessResult.Error, "錯誤");
+                Report(string.Format("錯誤: {0} 的檔案 ID: {1} -> {2}", fileModel.GetDisplayName(), sourceFile?.Id, ex), ExportItemResult.Error, "錯誤");
             }
         }
 

@@ -1,4 +1,3 @@
-using IProgressGui = MFilesExporter.Services.IImagePainter;
 using MFilesExporter.Models;
 using MFilesExporter.ViewModels;
 using SkiaSharp;
@@ -9,9 +8,9 @@ using System.Windows.Controls;
 
 namespace MFilesExporter.Services
 {
-    class StepIndicatorRenderer : IProgressGui
+    class StepIndicatorRenderer : IImagePainter
     {
-        void IProgressGui.Paint(SKImageInfo info, SKSurface surface, ExportProgressState item)
+        void IImagePainter.Paint(SKImageInfo info, SKSurface surface, ExportProgressState item)
         {
             DrawSteps(info, surface, item);
         }
@@ -47,7 +46,7 @@ namespace MFilesExporter.Services
             gui.Baseline = stepTitleTextHeight / 2;
             for (int i = 0; i < item.Items.Length; i++)
             {
-                canvas.DrawCircle(stepPointCenterX, GetPointCircleCenterY(i), gui.Layout.Radius(), i == currentIndex ? StepPointPaint : StepPointNotPointPaint);
+                canvas.DrawCircle(stepPointCenterX, GetPointCircleCenterY(i), gui.Layout.Radius(), i == currentIndex ? StepPointPaint : StepPointNotActivePaint);
                 canvas.DrawText(item.Items[i].Name, stepTitleLeft, GetPointTextY(i), i == currentIndex ? StepActivePaint : StepNotActivePaint);
                 // The last step has no line below it.
                 if (i != item.Items.Length - 1)
@@ -101,7 +100,7 @@ namespace MFilesExporter.Services
             StrokeWidth = 2,
         };
 
-        static readonly SKPaint StepPointNotPointPaint = new SKPaint()
+        static readonly SKPaint StepPointNotActivePaint = new SKPaint()
         {
             Color = RendererColors.MutedText,
             IsAntialias = true,

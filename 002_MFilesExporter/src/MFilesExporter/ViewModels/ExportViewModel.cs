@@ -1,8 +1,5 @@
 using ExportEntryModel = MFilesExporter.Models.ExportFileRecord;
 using ExportEventModel = MFilesExporter.Models.ExportRecord;
-using ExportObjectModel = MFilesExporter.Models.ExportItem2;
-using ExportResult = MFilesExporter.Models.ExportItemResult;
-using IValueToStringConverter = MFilesExporter.Services.FileSizeFormatter;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -113,9 +110,9 @@ namespace MFilesExporter.ViewModels
         private ExportRequest parameters;
 
         /// <summary>
-        /// The value-to-string converter.
+        /// The file size formatter.
         /// </summary>
-        private readonly IValueToStringConverter converter;
+        private readonly FileSizeFormatter sizeFormatter;
 
         /// <summary>
         /// Updates the status.
@@ -307,7 +304,7 @@ namespace MFilesExporter.ViewModels
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ExportViewModel(IValueToStringConverter converter)
+        public ExportViewModel(FileSizeFormatter sizeFormatter)
         {
             this.items = new ObservableCollection<IExportItemViewModel>();
             // The timer is created stopped, with no due time or period. It starts ticking only
@@ -319,7 +316,7 @@ namespace MFilesExporter.ViewModels
             // This subscribes to its own event, so Status follows the two flags without each
             // setter having to call UpdateStatus.
             this.PropertyChanged += OnPropertyChanged;
-            this.converter = converter;
+            this.sizeFormatter = sizeFormatter;
         }
 
         /// <see cref="IExportViewModel.Cancel"/>
@@ -454,10 +451,10 @@ namespace MFilesExporter.ViewModels
             // Any result not listed, including future enum values, is shown as an error.
             item.Result = e.Result switch
             {
-                ExportItemResult.Success => ExportResult.Success,
-                ExportItemResult.Ignored => ExportResult.Ignored,
-                ExportItemResult.CsvOnly => ExportResult.CsvOnly,
-                _ => ExportResult.Error,
+                ExportItemResult.Success => ExportItemResult.Success,
+                ExportItemResult.Ignored => ExportItemResult.Ignored,
+                ExportItemResult.CsvOnly => ExportItemResult.CsvOnly,
+                _ => ExportItemResult.Error,
             };
             item.ResultText = e.ResultText;
 
@@ -480,7 +477,7 @@ namespace MFilesExporter.ViewModels
                     // The total is kept in bytes and reformatted on every entry, so the displayed
                     // size never drifts from rounding earlier formatted values.
                     this.fileSizeSumBytes += item.FileSize;
-                    this.FileSizeSum = this.converter.FormatSize(this.fileSizeSumBytes);
+                    this.FileSizeSum = this.sizeFormatter.FormatSize(this.fileSizeSumBytes);
                     this.EntryCount += 1;
 
                     // Entries without an exported file, for example metadata-only rows, count as
@@ -490,7 +487,7 @@ namespace MFilesExporter.ViewModels
                         this.FileCount += 1;
                     }
                 }
-                else if (model is ExportObjectModel)
+                else if (model is ExportObjectRecord)
                 {
                     // Object events only bump the counter and never add a row to Items.
                     this.ObjectCount += 1;

@@ -1,6 +1,3 @@
-using ExportSettingsService = MFilesExporter.Services.IExportService;
-using VersionProvider = MFilesExporter.Services.IAppInfo;
-using ViewInitializer = MFilesExporter.Services.IExportWizardLauncher;
 using MFilesExporter.Services;
 using MFilesExporter.ViewModels.Wizard;
 using System.Runtime.CompilerServices;
@@ -110,19 +107,19 @@ namespace MFilesExporter.ViewModels
         /// <summary>
         /// Initializes the instance.
         /// </summary>
-        public MainViewModel(IWizardViewModel wizardViewModel, IExportViewModel exportViewModel, ExportSettingsService exportSettingsService, ViewInitializer viewInitializer, VersionProvider versionProvider)
+        public MainViewModel(IWizardViewModel wizardViewModel, IExportViewModel exportViewModel, IExportService exportService, IExportWizardLauncher wizardLauncher, IAppInfo appInfo)
         {
             // The version is fixed at construction; nothing in this class rebuilds the title, so a
             // later version change would need a new assignment through Title.
-            this.title = "M-Files Exporter " + versionProvider.GetVersion();
+            this.title = "M-Files Exporter " + appInfo.GetVersion();
             this.wizardViewModel = wizardViewModel;
             this.exportViewModel = exportViewModel;
             // Goes through the setter so the change notification fires; it must precede
-            // SelectWizardPage, which receives this instance and may switch the visible page.
+            // the wizard launcher, which receives this instance and may switch the visible page.
             this.IsWizardVisible = true;
             // Runs last because it is handed the fully initialised view model, including both
             // child view models and the visibility flags.
-            viewInitializer.Show(this, wizardViewModel, exportViewModel, exportSettingsService);
+            wizardLauncher.Show(this, wizardViewModel, exportViewModel, exportService);
         }
     }
 }

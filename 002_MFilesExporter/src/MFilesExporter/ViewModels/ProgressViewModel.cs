@@ -59,12 +59,12 @@ namespace MFilesExporter.ViewModels
         /// </summary>
         public void Paint(SKImageInfo imageInfo, SKSurface surface)
         {
-            // The painter receives the step's number from the factory rather than the enum value,
-            // so step order on the diagram follows the factory's numbering.
+            // The painter receives the factory's steps with the current one marked, so the diagram
+            // shows the factory's step names.
             this.painter.Paint(
                 imageInfo,
                 surface,
-                this.progressItemFactory.GetNumber(this.CurrentItem));
+                this.progressItemFactory.CreateProgressState(this.CurrentItem));
         }
     }
 }

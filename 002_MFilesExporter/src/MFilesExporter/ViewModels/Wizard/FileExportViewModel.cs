@@ -10,15 +10,15 @@ namespace MFilesExporter.ViewModels.Wizard
     /// </summary>
     internal class FileExportViewModel : ViewModelBase, IFileExportViewModel
     {
-        private readonly ExportService _FileFormatterService;
-        private readonly DialogService _FilePicker;
-        private readonly VaultService _VaultExportService;
+        private readonly ExportService _ExportService;
+        private readonly DialogService _DialogService;
+        private readonly VaultService _VaultService;
 
         private readonly ICommand _BrowseCommand;
         private readonly ICommand _SetDefaultFolderCommand;
 
-        public FileExportViewModel(ExportService fileFormatterService, DialogService filePicker,
-            VaultService vaultExportService)
+        public FileExportViewModel(ExportService exportService, DialogService dialogService,
+            VaultService vaultService)
         {
             // The fields are set directly so that no change events fire before the services and
             // the handler exist. ResetFolder would fail if it ran at that point.
@@ -31,13 +31,13 @@ namespace MFilesExporter.ViewModels.Wizard
             this._BrowseCommand = new RelayCommand(_ => Browse(), _ => true);
             this._SetDefaultFolderCommand = new RelayCommand(_ => ResetFolder(), _ => true);
 
-            _FileFormatterService = fileFormatterService;
-            _FilePicker = filePicker;
+            _ExportService = exportService;
+            _DialogService = dialogService;
             // The handler has to be attached before ResetFolder runs at the end of the
             // constructor. Otherwise the derived metadata path and file folder would stay empty.
             PropertyChanged += FormatPaths;
             IsExportFilesChecked = true;
-            _VaultExportService = vaultExportService;
+            _VaultService = vaultService;
 
             // This call uses the empty vault name, because Vault has not been assigned yet.
             // Assigning the vault later resets the folder again.
@@ -52,9 +52,9 @@ namespace MFilesExporter.ViewModels.Wizard
             switch (e.PropertyName)
             {
                 case nameof(Folder):
-                    this.MetadataFilePath = this._FileFormatterService.CombineFilePath(this.Folder, "metadata",
+                    this.MetadataFilePath = this._ExportService.CombineFilePath(this.Folder, "metadata",
                         ExportFileFormat.CSV);
-                    this.FileFolder = this._FileFormatterService.GetFileFolder(this.Folder);
+                    this.FileFolder = this._ExportService.GetFileFolder(this.Folder);
                     break;
                 case nameof(Vault):
                     ResetFolder();
@@ -69,12 +69,12 @@ namespace MFilesExporter.ViewModels.Wizard
         public void ResetFolder()
         {
             this.Folder =
-                this._FileFormatterService.GetUniqueSubfolder(this.Vault, this._VaultExportService.GetExportTimestamp());
+                this._ExportService.GetUniqueSubfolder(this.Vault, this._VaultService.GetExportTimestamp());
         }
 
         public void Browse()
         {
-            var vaultFolder = this._FilePicker.ShowFolderBrowserDialog(this.Folder);
+            var vaultFolder = this._DialogService.ShowFolderBrowserDialog(this.Folder);
             // A null result means the dialog was cancelled, and the current folder is kept.
             if (vaultFolder != null) this.Folder = vaultFolder;
         }

@@ -2,12 +2,12 @@ using System;
 
 namespace MFilesExporter.Services
 {
-    internal class ApplicationEnviroment : IAppInfo
+    internal class ApplicationEnvironment : IAppInfo
     {
         private readonly IVersionInfo versionInfo;
         private readonly IClock clock;
 
-        public ApplicationEnviroment(IVersionInfo versionInfo, IClock clock)
+        public ApplicationEnvironment(IVersionInfo versionInfo, IClock clock)
         {
             this.versionInfo = versionInfo;
             this.clock = clock;

@@ -1,9 +1,8 @@
-using IIoService = MFilesExporter.Services.IExclusionFilter;
 using System.IO;
 
 namespace MFilesExporter.Services
 {
-    internal partial class DirectoryService : IIoService
+    internal partial class DirectoryService : IExclusionFilter
     {
         public void Exclude(string directory)
         {

@@ -1,11 +1,11 @@
 namespace MFilesExporter.Models
 {
-    public class ExportItem2 : ExportRecord
+    public class ExportObjectRecord : ExportRecord
     {
         /// <summary>
         /// Both strings start empty so binding code never sees null.
         /// </summary>
-        public ExportItem2()
+        public ExportObjectRecord()
         {
             Class = string.Empty;
             Title = string.Empty;

@@ -18,7 +18,7 @@ namespace MFilesExporter.Services
     /// Holds the current license for binding; it starts from the stored key and is replaced
     /// whenever a new key is applied.
     /// </summary>
-    internal class LicenseViewModel2 : ViewModelBase, ILicensePresenter, INotifyPropertyChanged
+    internal class LicensePresenter : ViewModelBase, ILicensePresenter, INotifyPropertyChanged
     {
         private License _licenseModel;
         private bool _isLicenseVisible;
@@ -52,7 +52,7 @@ namespace MFilesExporter.Services
                 }
             }
         }
-        public LicenseViewModel2(IAppInfo platform, ILicenseRepository licenseKeyRepository, ILicenseInfoFactory publicKeyFactory, ILogger logger)
+        public LicensePresenter(IAppInfo platform, ILicenseRepository licenseKeyRepository, ILicenseInfoFactory publicKeyFactory, ILogger logger)
         {
             _platform = platform;
             _licenseKeyRepository = licenseKeyRepository;
