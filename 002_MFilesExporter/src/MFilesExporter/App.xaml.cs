@@ -18,47 +18,44 @@ namespace MFilesExporter
 
     public class AppModule : Autofac.Module
     {
-        protected override void Load(ContainerBuilder c)
+        protected override void Load(ContainerBuilder builder)
         {
             // One environment object is shared by every component that asks for it.
-            c.RegisterType<ApplicationEnvironment>()
+            builder.RegisterType<ApplicationEnvironment>()
                 .SingleInstance();
 
             // Every service in the namespace of the services marker becomes a singleton, so any
             // state it keeps lives for the whole run.
-            c.RegisterAssemblyTypes(ThisAssembly)
+            builder.RegisterAssemblyTypes(ThisAssembly)
                 .InNamespaceOf<ServicesMarker>()
                 .AsImplementedInterfaces()
                 .SingleInstance();
 
             // Factories, view models and repositories get a new instance on each resolve.
-            c.RegisterAssemblyTypes(ThisAssembly)
+            builder.RegisterAssemblyTypes(ThisAssembly)
                 .InNamespaceOf<FactoriesMarker>()
                 .AsImplementedInterfaces();
 
-            c.RegisterAssemblyTypes(ThisAssembly)
+            builder.RegisterAssemblyTypes(ThisAssembly)
                 .InNamespaceOf<IMainViewModel>()
                 .AsImplementedInterfaces();
 
-            c.RegisterAssemblyTypes(ThisAssembly)
+            builder.RegisterAssemblyTypes(ThisAssembly)
                 .InNamespaceOf<IFileRepository>()
                 .AsImplementedInterfaces();
 
             // The logger is built once from the process command line, so logging options come from
             // the startup arguments.
-            c.Register<ILogger>(context =>
+            builder.Register<ILogger>(context =>
             {
-                var log = context.Resolve<LoggerFactory>()
+                return context.Resolve<LoggerFactory>()
                         .Create(Environment.GetCommandLineArgs())
                         .CreateLoggerConfiguration()
                         .CreateLogger();
-
-
-                return log;
             }).SingleInstance();
 
 
-            c.RegisterModule<MFilesApi.DependencyModule>();
+            builder.RegisterModule<MFilesApi.DependencyModule>();
         }
     }
 }

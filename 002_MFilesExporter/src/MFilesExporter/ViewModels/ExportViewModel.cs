@@ -408,9 +408,9 @@ namespace MFilesExporter.ViewModels
         /// </remarks>
         private void StopTimerUpdate()
         {
-            // Passing -1 for both due time and period is Timeout.Infinite, which suspends the
-            // timer without disposing it, so a later StartExport can restart it.
-            this.durationTimer.Change(-1, -1);
+            // Timeout.Infinite for both due time and period suspends the timer without disposing
+            // it, so a later StartExport can restart it.
+            this.durationTimer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
         /// <see cref="IExportViewModel.FinishExport"/>

@@ -201,7 +201,7 @@ namespace MFilesExporter.ViewModels.Wizard
         /// Handles this view model's own change notifications. A step change refreshes button
         /// visibility and enablement; a loading change refreshes enablement only.
         /// </summary>
-        private void OnViewModelPropertyChanged(object c, System.ComponentModel.PropertyChangedEventArgs e)
+        private void OnViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             switch (e.PropertyName)
             {
