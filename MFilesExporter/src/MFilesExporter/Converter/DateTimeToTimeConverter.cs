@@ -8,11 +8,7 @@ namespace MFilesExporter.Converter
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Both casts yield the same value for a boxed DateTime, since a boxed nullable is a
-            // boxed DateTime or null.
-            var nullableDateTime = value as DateTime?;
-            var dateTime = value as DateTime?;
-            var dateTimeValue = nullableDateTime ?? dateTime;
+            var dateTimeValue = value as DateTime?;
 
             string dateString;
 
