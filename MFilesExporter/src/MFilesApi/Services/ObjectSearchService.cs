@@ -29,9 +29,9 @@ namespace MFilesApi.Services
         {
             // Result cap for the single query, roughly half of int.MaxValue, so one query can
             // return every match; the last argument is the search timeout.
-            var segmentSize = (int.MaxValue / 2) + 3;
+            var maxResults = (int.MaxValue / 2) + 3;
             var conditions = _SearchConditionBuilder.CreateSearchConditions(segment.GetClassId(), segment.GetDeletedFilter(), segment.GetSearchMode());
-            var result = vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(conditions, _SearchFlags, false, segmentSize, 3600);
+            var result = vault.Vault.ObjectSearchOperations.SearchForObjectsByConditionsEx(conditions, _SearchFlags, false, maxResults, 3600);
             // The server gives no fixed order, so the batch is materialised and sorted by object
             // ID before it is returned.
             return _ObjectResultMapper.Create(vault.Vault, result).ToArray().OrderBy(o => { return o.ToObjectVer().Id; });
